@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty class with no members.
+/// </summary>
+public class CSVParser {
+
+}

@@ -1,0 +1,61 @@
+using UnityEngine;
+using System.Collections;using Pathfinding.RVO;
+using Pathfinding.RVO.Sampled;
+using Pathfinding.RVO.Sampled.Util;
+
+public class EnemySpinner : BasicEnemy
+{
+	private float _randTurn;
+	private float _smoothTurn;
+	private Transform model;
+	private float _spinner;
+	private float _recoverSpeed = 1.03f;
+	private SphereCollider col;
+	private RaycastHit _hit;
+	private Quaternion targetrot;
+	
+	public override void OnEnableOverride ()
+	{
+		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
+		maxSpeed = maxSpeed * ENEMY_SPEED_multiplier;
+		minSpeed = minSpeed * ENEMY_SPEED_multiplier;
+		// Spin and speed factors reach their caps by repeated multiplying: 2 is the spin cap, and
+		// each step grows by 1%.
+		_spinner = 2;
+		_recoverSpeed = 1.01f;
+		
+		col = GetComponent<SphereCollider> ();
+		
+		base.OnEnableOverride ();
+		model = transform.FindChild ("Model");
+		
+		m_sphereMovement.AdjustToSphere ();
+		Invoke ("EnableRequiredComponents", 2);
+	}
+	
+	private void FixedUpdate ()
+	{
+		if(!isActive)
+			return;
+		
+		if(!Player.instance.isHit)
+			targetrot = Quaternion.LookRotation((Player.instance.transform.position - transform.position), transform.up);
+		else	
+			targetrot = Quaternion.identity;	
+		
+		if(_spinner <= 2)
+			_spinner *= _recoverSpeed;
+		
+		if(minSpeed <= maxSpeed)
+			minSpeed *= _recoverSpeed;
+		
+		// _smoothTurn is never given a value here, so it stays 0 and this Slerp keeps the current
+		// rotation.
+		transform.rotation = Quaternion.Slerp(transform.rotation, targetrot, Time.deltaTime * _smoothTurn);
+		// Spins only the model child around this enemy's own up axis, by _spinner degrees per
+		// physics step.
+		model.transform.RotateAround(transform.position, transform.up, _spinner);
+		
+		m_sphereMovement.Move(Vector3.forward * minSpeed * Time.deltaTime);
+	}
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using Pathfinding.RVO;
+using Pathfinding.RVO.Sampled;
+using Pathfinding.RVO.Sampled.Util;
+
+public class EnemyStraight : BasicEnemy
+{
+	float speed;
+	
+	public override void OnEnableOverride ()
+	{
+		base.OnEnableOverride ();
+		Invoke ("EnableRequiredComponents", 2);
+
+		speed = 0;
+	}
+	
+	private void Update ()
+	{
+
+		// speed ramps up but is not used for movement, which always runs at maxSpeed.
+		if(speed < maxSpeed)
+			speed += minSpeed * Time.deltaTime;
+
+		if(isActive)
+			m_sphereMovement.Move(Vector3.forward * maxSpeed * Time.deltaTime);
+
+	}
+}

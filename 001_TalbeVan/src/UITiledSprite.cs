@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class UITiledSprite : UISlicedSprite {
+
+	public override Type type
+	{
+		get { return UISprite.Type.Tiled; }
+	}
+}
