@@ -1,0 +1,183 @@
+// Part of the Unity stand-in: the host program's side. It starts a part at its first scene, runs
+// frames, and plays the typed commands that take the place of the player's hands and eyes:
+//   tap NAME             press and release the active UI object called NAME
+//   touch X Y [ID]       put a finger down at screen pixels X Y (one frame)
+//   drag X Y SECONDS [ID] move that finger to X Y over that time
+//   release [ID]         lift the finger (one frame)
+//   key AXIS VALUE       set an input axis (Horizontal, Vertical, ...)
+//   mouse X Y            move the mouse to screen pixels X Y
+//   button NAME down|up  hold or let go a named button, key or mouse button (mouse0)
+//   wait SECONDS         run frames of 1/60 s
+//   show                 print what the screen holds
+//   quit                 end
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public static class Host
+    {
+        internal static bool quitRequested;
+        static TextWriter output = Console.Out;
+
+        /// <summary>Seed of UnityEngine.Random for the next start, so a run can be repeated.</summary>
+        public static int Seed = 1;
+        /// <summary>Lines the part adds to what `show` prints.</summary>
+        public static Action<TextWriter> ShowExtra;
+        /// <summary>Handlers of the `tap` command, one for each kind of UI the part uses.</summary>
+        internal static readonly List<Func<GameObject, bool>> tapHandlers = new List<Func<GameObject, bool>>();
+
+        /// <summary>Errors and exceptions logged since the start.</summary>
+        public static IReadOnlyList<string> Errors => Debug.errors;
+
+        /// <summary>Starts a part afresh: its data folder (with Resources/ and Scenes/), its scenes in build
+        /// order, the first of which is loaded and run for one frame.</summary>
+        public static void Start(string dataRoot, params string[] levels) => Start(dataRoot, Console.Out, levels);
+        public static void Start(string dataRoot, TextWriter writer, params string[] levels)
+        {
+            output = Debug.output = writer;
+            Statics.ResetGame();
+            Engine.Reset(); Time.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); Application.Reset();
+            PlayerPrefs.Reload();
+            Debug.errors.Clear();
+            quitRequested = false;
+            Random.InitState(Seed);
+            Application.dataRoot = dataRoot;
+            Application.levels = levels;
+            Application.LoadLevel(0);
+            Engine.Frame();
+        }
+
+        public static void Frame() => Engine.Frame();
+
+        public static void Wait(float seconds)
+        {
+            int frames = Math.Max(1, (int)Math.Round(seconds / Time.FrameSeconds));
+            for (int i = 0; i < frames && !quitRequested; i++) Engine.Frame();
+        }
+
+        /// <summary>Reads commands until quit or the end of input.</summary>
+        public static void Run(TextReader input)
+        {
+            string line;
+            while (!quitRequested && (line = input.ReadLine()) != null)
+                Execute(line);
+            Quit();
+        }
+
+        public static void Quit()
+        {
+            foreach (var mb in Engine.SceneComponents().OfType<MonoBehaviour>().ToArray())
+                if (mb.awoken) Messages.Call(mb, "OnApplicationQuit");
+            PlayerPrefs.Save();
+            quitRequested = true;
+        }
+
+        /// <summary>Plays one typed command.</summary>
+        public static void Execute(string line)
+        {
+            var t = DataFile.Tokens(line.Trim()).Select(DataFile.Unquote).ToArray();
+            if (t.Length == 0 || t[0].StartsWith("#")) return;
+            try
+            {
+                switch (t[0])
+                {
+                    case "tap": Tap(string.Join(" ", t.Skip(1))); break;
+                    case "touch":
+                        Input.TouchDown(Id(t, 3), new Vector2(F(t[1]), F(t[2])));
+                        Engine.Frame();
+                        break;
+                    case "drag": Drag(new Vector2(F(t[1]), F(t[2])), F(t[3]), Id(t, 4)); break;
+                    case "release":
+                        Input.TouchUp(Id(t, 1));
+                        Engine.Frame();
+                        break;
+                    case "key": Input.SetAxis(t[1], F(t[2])); break;
+                    case "mouse": Input.mousePosition = new Vector3(F(t[1]), F(t[2]), 0); break;
+                    case "button": Input.SetButton(t[1], t[2] == "down"); break;
+                    case "wait": Wait(F(t[1])); break;
+                    case "show": Show(); break;
+                    case "quit": Quit(); break;
+                    default: output.WriteLine("unknown command: " + t[0]); break;
+                }
+            }
+            catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
+            {
+                output.WriteLine("can't read: " + line);
+            }
+        }
+
+        static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+        static int Id(string[] t, int i) => t.Length > i ? int.Parse(t[i]) : 0;
+
+        static void Drag(Vector2 to, float seconds, int id)
+        {
+            if (!Input.Touching(id)) { Input.TouchDown(id, to); Engine.Frame(); return; }
+            Vector2 from = Input.TouchPosition(id);
+            int frames = Math.Max(1, (int)Math.Round(seconds / Time.FrameSeconds));
+            for (int i = 1; i <= frames; i++)
+            {
+                Input.TouchMove(id, Vector2.Lerp(from, to, (float)i / frames));
+                Engine.Frame();
+            }
+        }
+
+        static void Tap(string name)
+        {
+            var go = Engine.SceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
+            if (go == null) { output.WriteLine("no active object called " + name); return; }
+            if (!tapHandlers.Any(h => h(go))) output.WriteLine(name + " takes no taps");
+        }
+
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        /// <summary>Prints what the screen holds.</summary>
+        public static void Show()
+        {
+            output.WriteLine("time " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
+            foreach (var r in Engine.SceneComponents().OfType<Renderer>().Where(r => r.isVisible))
+                output.WriteLine("  " + PathOf(r.transform) + " at " + r.transform.position.ToString("F2"));
+            foreach (var g in Engine.SceneComponents().OfType<GUITexture>().Where(g => g.isActiveAndEnabled))
+                output.WriteLine("  " + g.name + (g.color.a > 0 ? " shown at " + g.pixelInset.position.ToString() : " hidden"));
+            foreach (var g in Engine.SceneComponents().OfType<GUIText>().Where(g => g.isActiveAndEnabled && g.color.a > 0))
+                output.WriteLine("  " + g.name + ": " + g.text);
+            ShowExtra?.Invoke(output);
+        }
+    }
+
+    /// <summary>Puts the static fields of the part's scripts back as they were at launch, so that each
+    /// start is a fresh launch of the program.</summary>
+    internal static class Statics
+    {
+        internal static void ResetGame()
+        {
+            var done = new HashSet<Type>();
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (asm.IsDynamic || asm == typeof(Object).Assembly || !References(asm)) continue;
+                Type[] all;
+                try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
+                if (!all.Any(x => typeof(Component).IsAssignableFrom(x))) continue;
+                foreach (var type in all)
+                    for (Type t = type; t != null && t.Assembly != typeof(object).Assembly; t = t.BaseType)
+                        if (!t.ContainsGenericParameters && done.Add(t)) Reset(t);
+            }
+        }
+
+        static bool References(Assembly asm) =>
+            asm.GetReferencedAssemblies().Any(a => a.Name == typeof(Object).Assembly.GetName().Name);
+
+        static void Reset(Type t)
+        {
+            if (t.Assembly == typeof(Object).Assembly) return;
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            try { t.TypeInitializer?.Invoke(null, null); }
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+        }
+    }
+}

@@ -1,0 +1,245 @@
+// Stand-in for what Unity renders: renderers, materials, shaders, textures, cameras and the old
+// GUITexture/GUIText. They keep what the code sets and reads (colour, shader, enabled, pixel inset)
+// and draw nothing; the camera does the real projection math.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Shader : Object
+    {
+        internal Shader() { }
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+
+    public class Texture : Object
+    {
+        public int width = 1, height = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        internal Texture2D() { }
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+
+        internal Material() { name = "Default-Material"; }
+        public Material(Shader shader) { this.shader = shader; name = shader?.name ?? ""; }
+        public Material(Material source)
+        {
+            shader = source.shader;
+            colors = new Dictionary<string, Color>(source.colors);
+            floats = new Dictionary<string, float>(source.floats);
+            mainTexture = source.mainTexture;
+            mainTextureOffset = source.mainTextureOffset;
+            name = source.name;
+        }
+
+        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Vector2 mainTextureScale { get; set; } = Vector2.one;
+        public int renderQueue { get; set; }
+
+        public bool HasProperty(string property) => colors.ContainsKey(property) || floats.ContainsKey(property);
+        public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.white;
+        public void SetColor(string property, Color value) => colors[property] = value;
+        public float GetFloat(string property) => floats.TryGetValue(property, out var f) ? f : 0;
+        public void SetFloat(string property, float value) => floats[property] = value;
+    }
+
+    public class Renderer : Component
+    {
+        internal bool isEnabled = true;
+        Material shared;
+        bool owned;
+
+        public bool enabled { get => isEnabled; set => isEnabled = value; }
+        public bool isVisible => isEnabled && gameObject.activeInHierarchy;
+        public int sortingOrder { get; set; }
+        public bool castShadows { get; set; }
+        public bool receiveShadows { get; set; }
+
+        /// <summary>The renderer's own copy of its material, made on first use, as in Unity.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!owned)
+                {
+                    shared = shared == null ? new Material() : new Material(shared) { name = shared.name + " (Instance)" };
+                    owned = true;
+                }
+                return shared;
+            }
+            set { shared = value; owned = false; }
+        }
+        public Material sharedMaterial { get => shared; set { shared = value; owned = false; } }
+        public Material[] sharedMaterials
+        {
+            get => extra == null ? new[] { shared } : new[] { shared }.Concat(extra).ToArray();
+            set { shared = value.FirstOrDefault(); extra = value.Skip(1).ToArray(); owned = false; }
+        }
+        public Material[] materials { get => new[] { material }.Concat(extra ?? new Material[0]).ToArray(); set => sharedMaterials = value; }
+        internal Material[] extra;
+    }
+
+    public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+        public Color color = Color.white;
+    }
+
+    public class TrailRenderer : Renderer
+    {
+        public float time = 5;
+        public float startWidth, endWidth;
+        public void Clear() { }
+    }
+
+    public class LineRenderer : Renderer
+    {
+        public void SetPosition(int index, Vector3 position) { }
+        public void SetVertexCount(int count) { }
+    }
+
+    public class GUIElement : Behaviour { }
+
+    public class GUITexture : GUIElement
+    {
+        public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+        public Rect pixelInset;
+        public Texture texture;
+    }
+
+    public class GUIText : GUIElement
+    {
+        public string text = "";
+        public int fontSize;
+        public Color color = Color.white;
+    }
+
+    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000;
+        public bool orthographic;
+        public float orthographicSize = 5;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor;
+        public float depth;
+        public int cullingMask = -1;
+        public float[] layerCullDistances = new float[32];
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public Matrix4x4 projectionMatrix;
+
+        public static Camera main =>
+            Engine.SceneComponents().OfType<Camera>().FirstOrDefault(c => c.isEnabled && c.gameObject.activeInHierarchy && c.tag == "MainCamera");
+        public static Camera current => main;
+        public static Camera[] allCameras =>
+            Engine.SceneComponents().OfType<Camera>().Where(c => c.isEnabled && c.gameObject.activeInHierarchy).ToArray();
+
+        public float aspect => (float)pixelWidth / pixelHeight;
+        public int pixelWidth => Screen.width;
+        public int pixelHeight => Screen.height;
+        public void ResetProjectionMatrix() { }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float halfH = orthographic ? orthographicSize : Math.Max(local.z, 1e-6f) * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            float halfW = halfH * aspect;
+            return new Vector3(0.5f + local.x / halfW / 2, 0.5f + local.y / halfH / 2, local.z);
+        }
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float halfH = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            float halfW = halfH * aspect;
+            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2 * halfW, (v.y - 0.5f) * 2 * halfH, v.z);
+        }
+        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
+        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
+        public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+        public Ray ScreenPointToRay(Vector3 s)
+        {
+            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1));
+            return orthographic ? new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward) : new Ray(transform.position, far - transform.position);
+        }
+    }
+
+    public struct Matrix4x4
+    {
+        public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
+
+        public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
+            m00 * p.x + m01 * p.y + m02 * p.z + m03,
+            m10 * p.x + m11 * p.y + m12 * p.z + m13,
+            m20 * p.x + m21 * p.y + m22 * p.z + m23);
+
+        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar) => new Matrix4x4
+        {
+            m00 = 2 / (right - left), m03 = -(right + left) / (right - left),
+            m11 = 2 / (top - bottom), m13 = -(top + bottom) / (top - bottom),
+            m22 = -2 / (zFar - zNear), m23 = -(zFar + zNear) / (zFar - zNear), m33 = 1
+        };
+    }
+
+    public class Animation : Behaviour, System.Collections.IEnumerable
+    {
+        /// <summary>The clip last asked for with Play or CrossFade.</summary>
+        public string playing { get; private set; }
+        public string[] clips = new string[0];
+        public bool playAutomatically = true;
+
+        public bool isPlaying => playing != null;
+        public bool IsPlaying(string name) => playing == name;
+        public bool Play() => Play(clips.FirstOrDefault());
+        public bool Play(string animation)
+        {
+            playing = animation;
+            return animation != null;
+        }
+        public void CrossFade(string animation) => playing = animation;
+        public void CrossFade(string animation, float fadeLength) => playing = animation;
+        public void Stop() => playing = null;
+        public System.Collections.IEnumerator GetEnumerator() => clips.GetEnumerator();
+    }
+
+    /// <summary>Blank assets for paths that have no file: art and sound are never loaded here.</summary>
+    internal static class Placeholder
+    {
+        internal static Object Make(string path, Type type)
+        {
+            if (type == null || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return null;
+            var o = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type, true);
+            o.name = path;
+            return o;
+        }
+    }
+}
+
+namespace UnityEngine
+{
+    public class Sprite : Object
+    {
+        internal Sprite() { }
+        public Texture2D texture { get; internal set; }
+        public Rect rect => new Rect(0, 0, 1, 1);
+    }
+}
