@@ -1,4 +1,3 @@
-using Entitas;
 
 public class ArmoryMenuState : BasicGameState {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Pathfinding.ClipperLib;
 using UnityEngine.UI;
 
 public class Core : MonoBehaviour

@@ -2,14 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-/// <summary>
-/// Holds the spawn point transforms used for wave placement, and is editable in the Inspector.
-/// </summary>
-[System.Serializable]
-public class SpawnSet
-{
-	public List<Transform> points;
-}
 
 // this is a singleton class so that other methods can get to it easily. 
 public class EnemySpawner : MonoBehaviour

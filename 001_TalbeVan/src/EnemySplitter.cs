@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.Collections;using Pathfinding.RVO;
-using Pathfinding.RVO.Sampled;
-using Pathfinding.RVO.Sampled.Util;
+using System.Collections;
 using System;
 
 public class EnemySplitter : BasicEnemy

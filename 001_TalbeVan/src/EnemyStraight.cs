@@ -1,7 +1,4 @@
 using UnityEngine;
-using Pathfinding.RVO;
-using Pathfinding.RVO.Sampled;
-using Pathfinding.RVO.Sampled.Util;
 
 public class EnemyStraight : BasicEnemy
 {

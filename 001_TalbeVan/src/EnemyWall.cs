@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Pathfinding.RVO;
-using Pathfinding.RVO.Sampled;
-using Pathfinding.RVO.Sampled.Util;
 using System;
 
 public class EnemyWall : BasicEnemy {

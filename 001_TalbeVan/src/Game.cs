@@ -2,10 +2,7 @@ using Utilities;
 using UnityEngine;
 using System.Collections;
 using System;
-using Utilities.Extensions;
 using Utilities.UI;
-using UnityEngine.SceneManagement;
-using tk2dRuntime.TileMap;
 using System.Linq;
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Utilities.UI;
-using Utilities.DelayedCall;
 
 /// <summary>
 /// Start menu state controller.

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 
 using Utilities;
 using Utilities.UI;
-using Utilities.DelayedCall;
 
 /// <summary>
 /// Start menu UI view.

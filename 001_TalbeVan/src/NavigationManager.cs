@@ -142,7 +142,7 @@ public class NavigationManager : BasicGameSingleton<NavigationManager>
         }
         else {
             // On failure the panel stays in front and the screenshot stays visible.
-            MonoSingleton<PopupManager>.instance.Show("E R R O R", "Failed to post or No account is Logged in on the Facebook App.", null, duration:0.25f, type:PopupManager.PopupType.Error, sfxName:"beep 21");
+            MonoSingleton<PopupManager>.instance.Show("E R R O R", "Failed to post or No account is Logged in on the Facebook App.", null, duration:0.25f, type:PopupManager.PopupType.Error, audioName:"beep 21");
         }
         game.SetLoading(false);
     }
@@ -161,7 +161,7 @@ public class NavigationManager : BasicGameSingleton<NavigationManager>
         game.SetLoading(false);
         MonoSingleton<PopupManager>.instance.Hide();
         yield return new WaitForSeconds(0.5f);
-		MonoSingleton<PopupManager>.instance.Show("E R R O R", "T R A N S A C T I O N   F A I L E D", null, duration: 0.25f, type: PopupManager.PopupType.Error, sfxName: "menu wrong");
+		MonoSingleton<PopupManager>.instance.Show("E R R O R", "T R A N S A C T I O N   F A I L E D", null, duration: 0.25f, type: PopupManager.PopupType.Error, audioName: "menu wrong");
     }
 
     private void OnClickInAppNo(uButton btn) {

@@ -365,7 +365,7 @@ public class Player : MonoBehaviour{
 
         // Running out of lives counts as a failure in the world tutorial but as a success in
         // invasion mode; other modes keep whatever isSuccess already holds.
-        if (GameModeManager.instance._gameMode == GameModeManager.GameModes.WORLD_TUTORIAL_MODE) {
+        if (GameModeManager.instance._gameMode == GameModeManager.GameModes.TUTORIAL_MODE) {
             core.isSuccess = false;
         } else if (GameModeManager.instance._gameMode == GameModeManager.GameModes.INVASION_MODE)
         {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Utilities.UI;
-using Vexe.Runtime.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vexe.Runtime.Extensions;
 
 /// <summary>
 /// Stage-select screen; picking a world sets Core.worldSelected and switches to play.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vexe.Runtime.Extensions;
 
 /// <summary>
 /// Store screen whose seven items each start play in a fixed world.

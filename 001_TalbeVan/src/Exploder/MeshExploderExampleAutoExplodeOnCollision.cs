@@ -1,5 +1,4 @@
 using UnityEngine;
-using Exploder.Utils;
 
 namespace Exploder {
 /// <summary>

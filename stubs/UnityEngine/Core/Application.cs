@@ -30,7 +30,7 @@ namespace UnityEngine
         public static string dataPath => dataRoot;
         public static string version => "1.0";
 
-        internal static void Reset() { pending.Clear(); loadedLevel = 0; }
+        internal static void Reset() { pending.Clear(); loadedLevel = 0; running = false; }
 
         public static void LoadLevel(int index) => Queue(levels[index], false);
         public static void LoadLevel(string name) => Queue(name, false);
@@ -43,7 +43,16 @@ namespace UnityEngine
             if (!Engine.inFrame) RunPendingLoads();
         }
 
+        static bool running;
+
         internal static void RunPendingLoads()
+        {
+            if (running) return;
+            running = true;
+            try { RunLoads(); } finally { running = false; }
+        }
+
+        static void RunLoads()
         {
             while (pending.Count > 0)
             {

@@ -20,7 +20,7 @@ namespace UnityEngine
             copy.gameObject.name = source.name + "(Clone)";
             foreach (var pair in new List<KeyValuePair<Object, Object>>(map))
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
-            if (parent != null) copy.SetParent(parent, position == null);
+            if (parent != null) copy.SetParent(parent, false);
             if (position != null) copy.position = position.Value;
             if (rotation != null) copy.rotation = rotation.Value;
             if (parent == null || parent.gameObject.inScene) Engine.AddToScene(copy.gameObject);

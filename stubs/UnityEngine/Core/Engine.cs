@@ -16,18 +16,31 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> timedDestroy = new List<(Object, float)>();
         static readonly List<Invocation> invokes = new List<Invocation>();
         internal static bool inFrame;
+        static readonly List<Action> later = new List<Action>();
+
+        /// <summary>Runs an action at the start of the next frame.</summary>
+        internal static void Later(Action a) => later.Add(a);
 
         class Invocation { public MonoBehaviour target; public string method; public float at, repeat; }
 
         internal static void Reset()
         {
-            objects.Clear(); components.Clear(); toStart.Clear(); toDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
+            objects.Clear(); components.Clear(); later.Clear(); toStart.Clear(); toDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
             Coroutines.Clear();
             inFrame = false;
         }
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o.destroyed);
         internal static IEnumerable<Component> SceneComponents() => components.Where(c => !c.destroyed);
+
+        /// <summary>Components of a kind in drawing order: roots as loaded, each hierarchy depth first.</summary>
+        internal static List<T> DrawOrder<T>()
+        {
+            var list = new List<T>();
+            foreach (var root in objects.Where(o => !o.destroyed && o.transform.parent == null).ToArray())
+                Walk(root.transform, t => list.AddRange(t.gameObject.GetComponents<T>()));
+            return list;
+        }
 
         internal static void Register(GameObject go)
         {
@@ -227,6 +240,7 @@ namespace UnityEngine
             {
                 Time.BeginFrame();
                 Input.BeginFrame();
+                foreach (var a in later.ToArray()) { later.Remove(a); Messages.Run(a); }
                 RunStarts();
                 if (Time.timeScale > 0)
                 {

@@ -65,7 +65,7 @@ namespace UnityEngine
             if (type == typeof(GameObject))
                 return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
             return Engine.SceneComponents()
-                .Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled))
+                .Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy)
                 .ToArray();
         }
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();

@@ -31,6 +31,22 @@ namespace UnityEngine
         /// <summary>Handlers of the `tap` command, one for each kind of UI the part uses.</summary>
         internal static readonly List<Func<GameObject, bool>> tapHandlers = new List<Func<GameObject, bool>>();
 
+        static Host()
+        {
+            tapHandlers.Add(EventSystems.EventSystem.Tap);
+            // Other UI (NGUI, old GUI objects) hears a press and a click as messages.
+            tapHandlers.Add(go =>
+            {
+                bool heard = false;
+                foreach (var mb in go.GetComponents<MonoBehaviour>()) heard |= Messages.Has(mb.GetType(), "OnClick");
+                if (!heard) return false;
+                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+                return true;
+            });
+        }
+
         /// <summary>Errors and exceptions logged since the start.</summary>
         public static IReadOnlyList<string> Errors => Debug.errors;
 
@@ -40,6 +56,7 @@ namespace UnityEngine
         public static void Start(string dataRoot, TextWriter writer, params string[] levels)
         {
             output = Debug.output = writer;
+            Statics.LoadScripts(dataRoot);
             Statics.ResetGame();
             Engine.Reset(); Time.Reset(); Input.Reset(); Physics.Reset(); Resources.Reset(); Application.Reset();
             PlayerPrefs.Reload();
@@ -130,6 +147,16 @@ namespace UnityEngine
         {
             var go = Engine.SceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
             if (go == null) { output.WriteLine("no active object called " + name); return; }
+            // As a finger would, the tap lands on whatever UI is drawn on top at that spot.
+            if (go.transform is RectTransform rt && EventSystems.EventSystem.current != null)
+            {
+                var top = EventSystems.EventSystem.RaycastUI(rt.ScreenRect().center);
+                if (top != null && !top.transform.IsChildOf(go.transform))
+                {
+                    output.WriteLine(name + " is under " + top.name);
+                    go = top;
+                }
+            }
             if (!tapHandlers.Any(h => h(go))) output.WriteLine(name + " takes no taps");
         }
 
@@ -145,39 +172,111 @@ namespace UnityEngine
                 output.WriteLine("  " + g.name + (g.color.a > 0 ? " shown at " + g.pixelInset.position.ToString() : " hidden"));
             foreach (var g in Engine.SceneComponents().OfType<GUIText>().Where(g => g.isActiveAndEnabled && g.color.a > 0))
                 output.WriteLine("  " + g.name + ": " + g.text);
+            foreach (var c in Engine.DrawOrder<Behaviour>())
+            {
+                if (c is UI.Text text && text.text.Length > 0 && text.color.a > 0.05f && Visible(text))
+                    output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
+                else if (c is UI.Slider slider && Visible(slider))
+                    output.WriteLine("  [" + slider.name + "] " + slider.value.ToString(CultureInfo.InvariantCulture) + (slider.IsInteractable() ? "" : " (off)"));
+                else if (c is UI.Button button && Visible(button))
+                    output.WriteLine("  [" + button.name + "]" + (button.IsInteractable() ? "" : " (off)"));
+            }
+            if (Engine.SceneComponents().OfType<EventSystems.EventSystem>().Any() && EventSystems.EventSystem.current == null)
+                output.WriteLine("  (the UI takes no input now)");
             ShowExtra?.Invoke(output);
+        }
+
+        /// <summary>Active, on screen, not scaled to nothing and not faded out by a CanvasGroup.</summary>
+        static bool Visible(Behaviour b)
+        {
+            if (!b.isActiveAndEnabled) return false;
+            for (Transform t = b.transform; t != null; t = t.parent)
+            {
+                if (t.localScale.x == 0 || t.localScale.y == 0) return false;
+                var group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.alpha <= 0.05f) return false;
+            }
+            if (!(b.transform is RectTransform rt)) return true;
+            Rect r = rt.ScreenRect();
+            return r.xMax > 0 && r.yMax > 0 && r.xMin < Screen.width && r.yMin < Screen.height;
         }
     }
 
     /// <summary>Puts the static fields of the part's scripts back as they were at launch, so that each
-    /// start is a fresh launch of the program.</summary>
+    /// start is a fresh launch of the program. The values are taken the first time an assembly is
+    /// seen, before its scripts ran; collections are copied afresh each time.</summary>
     internal static class Statics
     {
-        internal static void ResetGame()
+        static readonly Dictionary<Assembly, List<(FieldInfo field, object value)>> initial = new Dictionary<Assembly, List<(FieldInfo, object)>>();
+
+        /// <summary>Loads the scripts' assemblies beside the data (those that use this engine), so that
+        /// their components can be found by name.</summary>
+        internal static void LoadScripts(string folder)
         {
-            var done = new HashSet<Type>();
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (var file in Directory.GetFiles(folder, "*.dll"))
             {
-                if (asm.IsDynamic || asm == typeof(Object).Assembly || !References(asm)) continue;
-                Type[] all;
-                try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
-                if (!all.Any(x => typeof(Component).IsAssignableFrom(x))) continue;
-                foreach (var type in all)
-                    for (Type t = type; t != null && t.Assembly != typeof(object).Assembly; t = t.BaseType)
-                        if (!t.ContainsGenericParameters && done.Add(t)) Reset(t);
+                try
+                {
+                    using (var pe = new System.Reflection.PortableExecutable.PEReader(File.OpenRead(file)))
+                    {
+                        if (!pe.HasMetadata) continue;
+                        var md = System.Reflection.Metadata.PEReaderExtensions.GetMetadataReader(pe);
+                        if (!md.IsAssembly || !md.AssemblyReferences.Any(r => md.GetString(md.GetAssemblyReference(r).Name) == "UnityEngine")) continue;
+                    }
+                    Assembly.Load(AssemblyName.GetAssemblyName(file));
+                }
+                catch (BadImageFormatException) { }
             }
         }
 
-        static bool References(Assembly asm) =>
-            asm.GetReferencedAssemblies().Any(a => a.Name == typeof(Object).Assembly.GetName().Name);
-
-        static void Reset(Type t)
+        internal static void ResetGame()
         {
-            if (t.Assembly == typeof(Object).Assembly) return;
-            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-            try { t.TypeInitializer?.Invoke(null, null); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (asm.IsDynamic || asm == typeof(Object).Assembly) continue;
+                if (!initial.TryGetValue(asm, out var fields))
+                {
+                    if (!asm.GetReferencedAssemblies().Any(a => a.Name == typeof(Object).Assembly.GetName().Name)) continue;
+                    initial[asm] = fields = Snapshot(asm);
+                }
+                foreach (var (field, value) in fields) field.SetValue(null, Fresh(value));
+            }
+        }
+
+        static List<(FieldInfo, object)> Snapshot(Assembly asm)
+        {
+            var fields = new List<(FieldInfo, object)>();
+            Type[] all;
+            try { all = asm.GetTypes(); } catch (ReflectionTypeLoadException e) { all = e.Types.Where(x => x != null).ToArray(); }
+            if (!all.Any(x => typeof(Component).IsAssignableFrom(x))) return fields;
+            var done = new HashSet<Type>();
+            foreach (var type in all)
+                for (Type t = type; t != null && t.Assembly != typeof(object).Assembly && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                {
+                    if (t.ContainsGenericParameters || !done.Add(t)) continue;
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                    foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (!f.IsLiteral && !f.IsInitOnly) fields.Add((f, Fresh(f.GetValue(null))));
+                }
+            return fields;
+        }
+
+        /// <summary>A copy of a launch value: collections are copied, other values kept.</summary>
+        static object Fresh(object value)
+        {
+            switch (value)
+            {
+                case Array a: return a.Clone();
+                case System.Collections.IDictionary d:
+                    var dict = (System.Collections.IDictionary)Activator.CreateInstance(d.GetType());
+                    foreach (System.Collections.DictionaryEntry e in d) dict[e.Key] = e.Value;
+                    return dict;
+                case System.Collections.IList l when value.GetType().IsGenericType:
+                    var list = (System.Collections.IList)Activator.CreateInstance(l.GetType());
+                    foreach (var item in l) list.Add(item);
+                    return list;
+                default: return value;
+            }
         }
     }
 }

@@ -19,10 +19,65 @@ namespace UnityEngine
         public int width = 1, height = 1;
     }
 
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
     public class Texture2D : Texture
     {
+        Color32[] pixels = new Color32[1];
+
         internal Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, false) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+        {
+            this.width = width; this.height = height;
+            pixels = new Color32[width * height];
+        }
+
+        /// <summary>Nothing is drawn here, so what is read from the screen is blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY) { }
+        public void Apply() { }
+        public Color GetPixel(int x, int y) => pixels[y * width + x];
+        public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
+
+        /// <summary>A real PNG of the texture's pixels (8-bit RGBA).</summary>
+        public byte[] EncodeToPNG()
+        {
+            var raw = new System.IO.MemoryStream();
+            for (int y = height - 1; y >= 0; y--)
+            {
+                raw.WriteByte(0);
+                for (int x = 0; x < width; x++) { var p = pixels[y * width + x]; raw.Write(new[] { p.r, p.g, p.b, p.a }, 0, 4); }
+            }
+            var png = new System.IO.MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            var header = new System.IO.MemoryStream();
+            WriteInt(header, width); WriteInt(header, height);
+            header.Write(new byte[] { 8, 6, 0, 0, 0 }, 0, 5);
+            Chunk(png, "IHDR", header.ToArray());
+            var z = new System.IO.MemoryStream();
+            using (var zs = new System.IO.Compression.ZLibStream(z, System.IO.Compression.CompressionLevel.Fastest, true)) raw.WriteTo(zs);
+            Chunk(png, "IDAT", z.ToArray());
+            Chunk(png, "IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static void WriteInt(System.IO.Stream s, int v) { s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
+
+        static void Chunk(System.IO.Stream s, string type, byte[] data)
+        {
+            WriteInt(s, data.Length);
+            var body = new byte[4 + data.Length];
+            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
+            data.CopyTo(body, 4);
+            s.Write(body, 0, body.Length);
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in body)
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+            }
+            WriteInt(s, (int)~crc);
+        }
     }
 
     public class Material : Object
@@ -187,6 +242,12 @@ namespace UnityEngine
 
         public static Matrix4x4 identity => new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 };
 
+        public float this[int row, int column]
+        {
+            get => System.Runtime.CompilerServices.Unsafe.Add(ref m00, row * 4 + column);
+            set => System.Runtime.CompilerServices.Unsafe.Add(ref m00, row * 4 + column) = value;
+        }
+
         public Vector3 MultiplyPoint3x4(Vector3 p) => new Vector3(
             m00 * p.x + m01 * p.y + m02 * p.z + m03,
             m10 * p.x + m11 * p.y + m12 * p.z + m13,
@@ -226,6 +287,8 @@ namespace UnityEngine
     {
         internal static Object Make(string path, Type type)
         {
+            // An untyped load can only be told by its folder: sound lives under Audio/.
+            if (type == null && path.StartsWith("Audio/")) type = typeof(AudioClip);
             if (type == null || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject)) return null;
             var o = (Object)Activator.CreateInstance(type == typeof(Texture) ? typeof(Texture2D) : type, true);
             o.name = path;

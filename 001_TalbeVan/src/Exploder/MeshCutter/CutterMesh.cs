@@ -1,6 +1,4 @@
 using UnityEngine;
-using Exploder.Utils;
-using Utils;
 
 namespace Exploder.MeshCutter
 {
