@@ -29,8 +29,7 @@ public class CreditsState : BasicGameState {
 		base.OnClickButton(uBtn);
 		switch (uBtn.name) {
 		case "btnBack":
-			navigationManager.nView.credits.interactable = true;
-			// Back re-enables the credits button, then pops the state after 0.1 seconds.
+			// Back pops the state after 0.1 seconds.
 			StartCoroutine(OnEndCoroutine (0.1f));
 			break;
 		}
@@ -39,6 +38,8 @@ public class CreditsState : BasicGameState {
 	private IEnumerator OnEndCoroutine (float duration) {
 
 		yield return new WaitForSeconds (duration);
+		// However the credits close, the credits button takes clicks again.
+		navigationManager.nView.credits.interactable = true;
 		stateManager.PopState();
 	}
 }

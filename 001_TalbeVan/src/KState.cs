@@ -98,9 +98,8 @@ public class KState : BasicGameState
 	/// </summary>
 	public override void OnResume()
 	{
-		// On resume only the base listeners are restored and the scroll rects are not re-enabled,
-		// unlike AddListeners.
-		base.AddListeners();
+		// The listeners OnPause removed come back, scroll rects included.
+		AddListeners();
 		
 		UpdateWeaponValue(core.activeWeapon);
 

@@ -2,10 +2,13 @@
 // serialized assets.
 //
 //   # a comment
-//   Name tag=Player layer=9 active=false pos=(0,1,0) rot=(0,90,0) scale=(1,1,1)
+//   Name tag=Player layer=9 active=false pos=(0,1,0) rot=(0,90,0) scale=(1,1,1) size=(w,h)
 //     +ComponentType field=value field=value
 //       field=value                 more fields of the component above
 //     "Child Name" ...              a child object, deeper than its parent
+//
+// size= gives a UI object (one with a RectTransform) its width and height; the children of a UI
+// object are UI objects too.
 //
 // Values: numbers, true/false, words or "quoted strings", (x,y,z[,w]) for vectors, colours, rects and
 // Euler rotations, [a, b] for arrays and lists, {field=value ...} for a serializable object, null,
@@ -83,7 +86,8 @@ namespace UnityEngine
                         while (stack.Count > 0 && stack[stack.Count - 1].indent >= indent) stack.RemoveAt(stack.Count - 1);
                         string name = Unquote(tokens[0]);
                         var parent = stack.Count > 0 ? stack[stack.Count - 1].node : null;
-                        var go = new GameObject(name, false);
+                        // Beneath a UI object, objects are UI objects too, as in Unity.
+                        var go = new GameObject(name, false, parent != null && parent.go.transform is RectTransform);
                         var node = new Node { go = go, path = (parent == null ? "" : parent.path) + "/" + name };
                         if (parent != null) go.transform.SetParent(parent.go.transform, false); else roots.Add(go);
                         foreach (var tok in tokens.Skip(1)) ObjectSetting(go, tok);
@@ -127,6 +131,10 @@ namespace UnityEngine
                 case "active": go.active = bool.Parse(value); break;
                 case "pos": go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3), null); break;
                 case "rot": go.transform.localRotation = (Quaternion)Convert(value, typeof(Quaternion), null); break;
+                case "size":
+                    go.UseRectTransform();
+                    ((RectTransform)go.transform).sizeDelta = (Vector2)Convert(value, typeof(Vector2), null);
+                    break;
                 case "scale":
                     go.transform.localScale = value.StartsWith("(") ? (Vector3)Convert(value, typeof(Vector3), null) : Vector3.one * Float(value);
                     break;

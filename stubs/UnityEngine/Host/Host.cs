@@ -172,14 +172,25 @@ namespace UnityEngine
                 output.WriteLine("  " + g.name + (g.color.a > 0 ? " shown at " + g.pixelInset.position.ToString() : " hidden"));
             foreach (var g in Engine.SceneComponents().OfType<GUIText>().Where(g => g.isActiveAndEnabled && g.color.a > 0))
                 output.WriteLine("  " + g.name + ": " + g.text);
-            foreach (var c in Engine.DrawOrder<Behaviour>())
+            var order = Engine.DrawOrder<Behaviour>();
+            // What an opaque image drawn later covers is not seen (nor touched).
+            var covers = order.Select((c, i) => (c, i))
+                .Where(p => p.c is UI.Image im && im.raycastTarget && im.color.a >= 0.99f && Visible(im)).ToList();
+            bool Covered(Behaviour b, int i) => b.transform is RectTransform r && covers.Any(p => p.i > i && !p.c.transform.IsChildOf(b.transform)
+                && ((RectTransform)p.c.transform).ScreenRect().Contains(r.ScreenRect().center));
+            for (int i = 0; i < order.Count; i++)
             {
+                var c = order[i];
+                if (!(c is UI.Text || c is UI.Selectable) || Covered(c, i)) continue;
                 if (c is UI.Text text && text.text.Length > 0 && text.color.a > 0.05f && Visible(text))
                     output.WriteLine("  " + text.name + ": " + text.text.Replace("\n", " / "));
                 else if (c is UI.Slider slider && Visible(slider))
                     output.WriteLine("  [" + slider.name + "] " + slider.value.ToString(CultureInfo.InvariantCulture) + (slider.IsInteractable() ? "" : " (off)"));
                 else if (c is UI.Button button && Visible(button))
-                    output.WriteLine("  [" + button.name + "]" + (button.IsInteractable() ? "" : " (off)"));
+                {
+                    var sprite = button.GetComponent<UI.Image>()?.sprite;
+                    output.WriteLine("  [" + button.name + "]" + (button.IsInteractable() ? "" : " (off)") + (sprite != null ? " " + sprite.name : ""));
+                }
             }
             if (Engine.SceneComponents().OfType<EventSystems.EventSystem>().Any() && EventSystems.EventSystem.current == null)
                 output.WriteLine("  (the UI takes no input now)");

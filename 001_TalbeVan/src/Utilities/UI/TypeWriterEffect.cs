@@ -6,7 +6,7 @@ namespace Utilities.UI
 {
 	/// <summary>
 	/// Types a Text's content in, one character every charDelay seconds. On an inactive object the
-	/// text is set at once.
+	/// text is set at once, and typing cut short by the object going inactive is completed.
 	/// </summary>
 	public class TypeWriterEffect : MonoBehaviour
 	{
@@ -33,6 +33,11 @@ namespace Utilities.UI
 		/// </summary>
 		public void OnReset () {
 			TypeTo(_value.Length > 0 ? _value : text.text);
+		}
+
+		void OnDisable () {
+			if (_value.Length > 0)
+				text.text = _value;
 		}
 
 		IEnumerator Type () {

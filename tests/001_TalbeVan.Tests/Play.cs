@@ -1,0 +1,52 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Utilities.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Boots the shooter from its loading scene as its start does, with its own PlayerPrefs
+/// and a fixed seed, and fails the test on any error or exception logged while it played.</summary>
+public abstract class Play : IDisposable
+{
+  protected readonly StringWriter log = new StringWriter();
+
+  /// <summary>Saved progress to begin with, then the boot, until the loading screen is gone.</summary>
+  protected void Boot(params (string key, int value)[] prefs)
+  {
+    Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
+    PlayerPrefs.DeleteAll();
+    foreach (var (key, value) in prefs)
+      PlayerPrefs.SetInt(key, value);
+    PlayerPrefs.Save();
+    JavaBridges.PurchasesSucceed = false;
+    Host.Seed = 1;
+    Host.Start(AppContext.BaseDirectory, log, "Loading", "Game");
+    Do("wait 2.5");
+  }
+
+  protected static void Do(params string[] commands)
+  {
+    foreach (var c in commands)
+      Host.Execute(c);
+  }
+
+  /// <summary>The running states' names, the one on top last.</summary>
+  protected static string States =>
+    string.Join(" > ", UnityEngine.Object.FindObjectOfType<Game>().GetComponents<BasicGameState>().Select(s => s.GetType().Name));
+
+  protected static GameObject Find(string name) =>
+    UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
+
+  protected static string Text(string name) => Find(name).GetComponent<Text>().text;
+  protected static bool Interactable(string name) => Find(name).GetComponent<Button>().IsInteractable();
+
+  /// <summary>The popup's title and message while it is open, else null.</summary>
+  protected static string Popup =>
+    Find("Container") is GameObject c && c.transform.localScale.x > 0.99f ? Text("txtTitle") + " / " + Text("txtMessage") : null;
+
+  public void Dispose() => Assert.Empty(Host.Errors);
+}
