@@ -24,8 +24,10 @@ public class ArcadeMode : GameModeManager
             }
             else
             {
-                // Once every set has spawned and been cleared, the game ends.
+                // Once every set has spawned and been cleared, the mission ends as a success.
                 OnEnd();
+                Core.instance.isSuccess = true;
+                MonoSingleton<Game>.instance.ChangeState(GameStateType.MISSION_COMPLETE);
             }
         }
     }

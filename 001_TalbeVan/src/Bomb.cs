@@ -9,6 +9,8 @@ public class Bomb : BasicPickup
 		m_sphereMovement.AdjustToSphere();
 		model.gameObject.SetActive(true);
 		m_sphereMovement.AdjustToSphere();
+		// A pickup lasts six seconds, taken or not.
+		StartCoroutine("DelayDespawn");
 	}
 	
 	void OnDisable(){

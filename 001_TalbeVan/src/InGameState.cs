@@ -302,6 +302,7 @@ public class InGameState : BasicGameState
     {
         
         int count = 3;
+        igv.counter.gameObject.SetActive(true);
         while (count > 0)
         {
             igv.counter.text = count.ToString();

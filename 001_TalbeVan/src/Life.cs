@@ -10,6 +10,8 @@ public class Life : BasicPickup
 		model.gameObject.SetActive(true);
 		canMove = true;
 		m_sphereMovement.AdjustToSphere();
+		// A pickup lasts six seconds, taken or not.
+		StartCoroutine("DelayDespawn");
 	}
 	
 	void OnDisable(){

@@ -90,6 +90,7 @@ public class MissionCompleteState : BasicGameState
 		core .isGameOver = true;
 		core .ShowControllers (false);
 		playerData.cash = playerData.tempCash;
+		GetTotalScore();
 
         if (Core.instance.isSuccess)
         {

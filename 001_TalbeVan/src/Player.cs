@@ -125,7 +125,7 @@ public class Player : MonoBehaviour{
 		_aimSpeed = currentShip.aimspeed;
 		m_speed = currentShip.speed;
 		_durability = currentShip.durability;
-		_acceleration = currentShip.aimspeed;
+		_acceleration = currentShip.acceleration;
 		_boostCD = currentShip.boostCD;
 		
 		m_model.gameObject.SetActive(true);
@@ -160,7 +160,7 @@ public class Player : MonoBehaviour{
 			modifier += Time.deltaTime;
 		}else{
 			// The pad is released, so the modifier decays at a rate set by _acceleration, which
-			// Start fills from the ship's aim speed.
+			// Start fills from the ship's acceleration.
 			modifier -= Time.deltaTime * _acceleration;
 		}
 

@@ -3,10 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Object pool keyed by prefab name. Spawn hands out an inactive copy of that name lying at the
-/// scene root, or makes one from Resources/Prefabs/Pool/&lt;name&gt;; the copy keeps the name
-/// exactly, is placed, then activated, so its OnEnable runs on every spawn and reads the new
-/// position. Despawn deactivates it and puts it back at the root.
+/// Object pool keyed by prefab name. Spawn hands out a despawned copy of that name (taking it off
+/// any parent it was left under) or one switched off at the root, or makes one from Resources/Prefabs/Pool/&lt;name&gt;; the copy
+/// keeps the name exactly, is placed, then activated, so its OnEnable runs on every spawn and
+/// reads the new position. Despawn deactivates it where it is.
 /// </summary>
 public class PoolMan : MonoSingleton<PoolMan>
 {
@@ -30,6 +30,8 @@ public class PoolMan : MonoSingleton<PoolMan>
 	private static Dictionary<string, List<GameObject>> _pool = new Dictionary<string, List<GameObject>>();
 	// Times each copy (by instance id) has been spawned, so a delayed despawn spares a later spawn.
 	private static Dictionary<int, int> _spawnCounts = new Dictionary<int, int>();
+	// The copies (by instance id) that are free to hand out: made, or despawned, and not yet spawned.
+	private static HashSet<int> _free = new HashSet<int>();
 
 	/// <summary>
 	/// Finishes once every preload copy exists, one name a frame.
@@ -55,7 +57,8 @@ public class PoolMan : MonoSingleton<PoolMan>
 	public static GameObject Spawn (string name, Vector3 pos, Quaternion rot) {
 		GameObject go = null;
 		foreach (GameObject copy in Copies(name)) {
-			if (!copy.activeSelf && copy.transform.parent == null) {
+			// Despawned, or switched off at the root by its own code (a bullet that hit).
+			if (_free.Contains(copy.GetInstanceID()) || (!copy.activeSelf && copy.transform.parent == null)) {
 				go = copy;
 				break;
 			}
@@ -72,6 +75,9 @@ public class PoolMan : MonoSingleton<PoolMan>
 		go.transform.rotation = (rot.x == 0 && rot.y == 0 && rot.z == 0 && rot.w == 0) ? Quaternion.identity : rot;
 
 		int id = go.GetInstanceID();
+		_free.Remove(id);
+		if (go.transform.parent != null)
+			go.transform.SetParent(null, true);
 		_spawnCounts[id] = _spawnCounts[id] + 1;
 		go.SetActive(true);
 		return go;
@@ -87,20 +93,15 @@ public class PoolMan : MonoSingleton<PoolMan>
 	}
 
 	/// <summary>
-	/// Pooled objects parented under it (a wall's units, the ship model and weapon under the
-	/// player) go back with it, so a later spawn of it comes without them.
+	/// What is parented under it stays there; a pooled child is handed out again only once it is
+	/// despawned itself.
 	/// </summary>
 	public static void Despawn (GameObject go) {
 		if (go == null)
 			return;
 		go.SetActive(false);
-		foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) {
-			if (IsPooled(t.gameObject)) {
-				// Inactive by now, so leaving the parent wakes nothing.
-				t.gameObject.SetActive(false);
-				t.SetParent(null, true);
-			}
-		}
+		if (IsPooled(go))
+			_free.Add(go.GetInstanceID());
 	}
 
 	/// <summary>
@@ -130,6 +131,7 @@ public class PoolMan : MonoSingleton<PoolMan>
 		for (int i = copies.Count - 1; i >= 0; i--) {
 			if (copies[i] == null) {
 				_spawnCounts.Remove(copies[i].GetInstanceID());
+				_free.Remove(copies[i].GetInstanceID());
 				copies.RemoveAt(i);
 			}
 		}
@@ -153,6 +155,7 @@ public class PoolMan : MonoSingleton<PoolMan>
 		go.name = name;
 		Copies(name).Add(go);
 		_spawnCounts[go.GetInstanceID()] = 0;
+		_free.Add(go.GetInstanceID());
 		return go;
 	}
 

@@ -73,6 +73,7 @@ namespace UnityEngine
                         Component c = t == typeof(Transform) ? node.go.transform
                             : node.go.GetComponent(t) is Component existing && (t == typeof(RectTransform) || existing is Transform) ? existing
                             : node.go.AddComponent(t);
+                        if (c is MonoBehaviour) FillDefaults(c, 0);
                         var fields = tokens.Skip(1).ToList();
                         node.comps.Add((c, fields));
                         lastComp = (indent, fields);
@@ -112,6 +113,30 @@ namespace UnityEngine
                         catch (Exception e) { throw new FormatException(file + ": " + n.path + " " + c.GetType().Name + "." + f + ": " + e.Message, e); }
                     }
             return roots;
+        }
+
+        /// <summary>As Unity's serializer leaves them: no serialized string, array, list or
+        /// serializable object is null, to a depth of seven.</summary>
+        static void FillDefaults(object target, int depth)
+        {
+            if (depth > 7) return;
+            for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(target) != null) continue;
+                    if (!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(target, "");
+                    else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                        && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly != typeof(object).Assembly && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var inner = Activator.CreateInstance(ft);
+                        FillDefaults(inner, depth + 1);
+                        f.SetValue(target, inner);
+                    }
+                }
         }
 
         static bool IsField(string token)
@@ -245,6 +270,7 @@ namespace UnityEngine
             if (value.StartsWith("{"))
             {
                 var obj = Activator.CreateInstance(type, true);
+                if (!(obj is Object)) FillDefaults(obj, 1);
                 foreach (var tok in Tokens(value.Substring(1, value.Length - 2)))
                 {
                     int eq = tok.IndexOf('=');

@@ -166,7 +166,9 @@ namespace UnityEngine
         public static void Show()
         {
             output.WriteLine("time " + Time.time.ToString("F2", CultureInfo.InvariantCulture) + " s");
-            foreach (var r in Engine.SceneComponents().OfType<Renderer>().Where(r => r.isVisible))
+            // A particle system shows only while it plays; trails follow what they trail.
+            foreach (var r in Engine.SceneComponents().OfType<Renderer>().Where(r => r.isVisible && !(r is TrailRenderer)
+                && (!(r is ParticleSystemRenderer) || r.GetComponent<ParticleSystem>().isPlaying)))
                 output.WriteLine("  " + PathOf(r.transform) + " at " + r.transform.position.ToString("F2"));
             foreach (var g in Engine.SceneComponents().OfType<GUITexture>().Where(g => g.isActiveAndEnabled))
                 output.WriteLine("  " + g.name + (g.color.a > 0 ? " shown at " + g.pixelInset.position.ToString() : " hidden"));

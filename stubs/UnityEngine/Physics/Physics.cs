@@ -16,6 +16,7 @@ namespace UnityEngine
         static LayerMask()
         {
             names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
+            names[8] = "World"; names[9] = "Shootable";
         }
 
         public int value;

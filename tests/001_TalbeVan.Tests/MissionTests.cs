@@ -1,0 +1,278 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>A mission from the hangar to its results: start, flight, weapons, enemies, pickups,
+/// pause, the two modes and the results.</summary>
+public class MissionTests : Play
+{
+  /// <summary>Boots with the tutorial done, taps a world and waits until the controls are live.</summary>
+  void Launch(string worldButton, params (string, int)[] prefs)
+  {
+    Boot(prefs.Concat(new[] { ("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2) }).ToArray());
+    Do("tap " + worldButton, "wait 3");
+  }
+
+  static Player player => Player.instance;
+
+  [Fact]
+  public void TheMissionStartsWithWorldShipWeaponHudAndCountdown()
+  {
+    Launch("btnThermophylae", ("Buster_owned", 1), ("last_ship", 1));
+    Assert.Equal("InGameState", States);
+    Assert.Equal("HAZOR", Core.worldSelected);
+    Assert.NotNull(Find("HAZOR"));
+    Assert.Equal(53, player.transform.position.magnitude, 0);
+    Assert.NotNull(player.m_model.Find("BusterModel"));
+    Assert.Equal("Blaster", player.m_weaponSystem.name);
+    Assert.Equal("L  I  F  E", Text("modeText"));
+    Assert.Equal("3", Text("counter"));
+    Assert.NotNull(Find("btnMovementPad"));
+    Assert.NotNull(Find("btnRotationPad"));
+    Assert.Equal(1, PlayerPrefs.GetInt("gamePlayed"));
+    Do("wait 3");
+    Assert.Equal("", Text("counter"));
+  }
+
+  [Fact]
+  public void TheMovementPadFliesThePlayerAroundThePlanetOnItsSurface()
+  {
+    Launch("btnThermophylae");
+    Vector3 start = player.transform.position;
+    Do("touch 200 200");
+    Assert.Equal(new Vector2(200, 200), ((RectTransform)Find("btnMovementPad").transform).anchoredPosition);
+    Do("drag 200 320 1", "wait 1");
+    Assert.True((player.transform.position - start).magnitude > 20);
+    Assert.Equal(53, player.transform.position.magnitude, 0);
+    Do("release", "wait 0.1");
+    Assert.Null(Find("btnMovementPad"));
+  }
+
+  [Fact]
+  public void PauseFreezesResumeGoesOnAndAbortGoesBackToTheHangarLosingTheRunsOrbs()
+  {
+    Launch("btnThermophylae", ("Buster_owned", 1), ("last_ship", 1));
+    player.GetComponent<PlayerLife>().currentLife = 3;
+    Do("tap btnPause", "wait 0.5");
+    Assert.Equal("InGameState > PauseState", States);
+    Assert.Equal(0, Time.timeScale);
+    float t = Time.time;
+    Do("wait 1");
+    Assert.Equal(t, Time.time);
+
+    Do("tap btnResume", "wait 0.5");
+    Assert.Equal("InGameState", States);
+    Assert.Equal(1, Time.timeScale);
+    Assert.True(player.canMove);
+
+    PlayerData.instance.tempCash += 50;
+    Do("tap btnPause", "wait 0.5", "tap btnAbort", "wait 3");
+    Assert.Equal("KState", States);
+    Assert.Equal(1, PlayerPrefs.GetInt("last_ship"));
+    Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));
+  }
+
+  /// <summary>Holds the rotation pad and keeps it pointed at the boss, else the nearest enemy.</summary>
+  static void AimAtNearestEnemy(Vector2 pad)
+  {
+    var target = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive)
+      .OrderBy(e => e.isBoss ? 0 : 1).ThenBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
+    Vector3 local = target == null ? Vector3.forward : player.transform.InverseTransformDirection(target.transform.position - player.transform.position);
+    Vector2 aim = new Vector2(local.x, local.z).normalized * 80;
+    // A far target is also flown toward with the movement pad.
+    if (target != null && local.magnitude > 15)
+      Do("touch 200 200", $"drag {200 + aim.x} {200 + aim.y} 0.1");
+    else
+      Do("release");
+    Do($"drag {pad.x + aim.x} {pad.y + aim.y} 0.25 1");
+  }
+
+  [Fact]
+  public void ArcadeWavesBringEveryEnemyKindAndClearingThemIsASuccess()
+  {
+    Launch("btnThermophylae");
+    player.godMode = true;
+    var kinds = new System.Collections.Generic.HashSet<string>();
+    var moved = new System.Collections.Generic.HashSet<string>();
+    var startAt = new System.Collections.Generic.Dictionary<BasicEnemy, Vector3>();
+    bool enemyShot = false, dropped = false;
+    Do("touch 1000 200 1");
+    float bombedAt = 0;
+    for (int i = 0; i < 800 && States == "InGameState"; i++)
+    {
+      // A crowd gets a bomb: a double tap on the rotation pad.
+      if (Object.FindObjectsOfType<BasicEnemy>().Count(e => e.isActive) >= 12 && player.bombs > 0 && Time.time > bombedAt + 3)
+      {
+        Do("release 1", "touch 1000 200 1", "release 1", "touch 1000 200 1");
+        bombedAt = Time.time;
+      }
+      AimAtNearestEnemy(new Vector2(1000, 200));
+      foreach (var e in Object.FindObjectsOfType<BasicEnemy>())
+      {
+        kinds.Add(e.name);
+        if (!startAt.ContainsKey(e)) startAt[e] = e.transform.position;
+        else if ((startAt[e] - e.transform.position).magnitude > 1) moved.Add(e.name);
+      }
+      enemyShot |= Find("SHOOTINGBULLET") != null;
+      dropped |= Find("Points") != null;
+    }
+    Assert.Equal("MissionCompleteState", States);
+    Assert.True(Core.instance.isSuccess);
+    Assert.Equal("MiSSiON COMPLETE", Text("title"));
+    Assert.Subset(kinds, new System.Collections.Generic.HashSet<string> { "TURRET", "RUNNER", "HOMING", "SHOOTING", "SPLITTER", "MINISPLITTER", "ZIGZAG", "SPINNER", "WALLUNIT", "GHOST" });
+    Assert.Subset(moved, new System.Collections.Generic.HashSet<string> { "RUNNER", "HOMING", "ZIGZAG", "MINISPLITTER", "GHOST" });
+    Assert.DoesNotContain("TURRET", moved);
+    Assert.True(enemyShot);
+    Assert.True(dropped);
+    Assert.True(ScoreManager.instance.killCounter > 20);
+    Assert.True(ScoreManager.instance.highestCombo > 1);
+  }
+
+  /// <summary>Flies the player into the nearest enemy with the movement pad.</summary>
+  static void Ram()
+  {
+    var target = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive)
+      .OrderBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
+    if (target == null) { Do("release", "wait 0.5"); return; }
+    Vector3 local = player.transform.InverseTransformDirection(target.transform.position - player.transform.position);
+    Vector2 to = new Vector2(local.x, local.z).normalized * 90;
+    Do("touch 200 200", $"drag {200 + to.x} {200 + to.y} 0.5");
+  }
+
+  [Fact]
+  public void HitsCostDurabilityAndLivesTheShipRespawnsAndTheLastLifeEndsInAFailure()
+  {
+    Launch("btnThermophylae", ("Breaker_owned", 1), ("last_ship", 3));
+    var life = player.GetComponent<PlayerLife>();
+    Assert.Equal(8, player.currentDurability);
+    for (int i = 0; i < 120 && player.currentDurability == 8; i++) Ram();
+    Assert.Equal(3, life.currentLife);
+    Assert.Equal(1, ScoreManager.instance.killCounter);
+
+    player.currentDurability = 1;
+    for (int i = 0; i < 120 && life.currentLife == 3; i++) Ram();
+    Assert.Equal(2, life.currentLife);
+    Assert.True(Find("life3").GetComponent<Animator>().GetBool("isHidden"));
+    Assert.False(player.canMove);
+    Do("release", "wait 5.5");
+    Assert.True(player.canMove);
+    Assert.Equal(8, player.currentDurability);
+
+    for (int i = 0; i < 400 && States == "InGameState"; i++)
+    {
+      player.currentDurability = 1;
+      Ram();
+    }
+    Assert.Equal("MissionCompleteState", States);
+    Assert.False(Core.instance.isSuccess);
+    Assert.Equal(0, life.currentLife);
+    Assert.Equal("MiSSiON FAiLED", Text("title"));
+    Assert.NotNull(Find("ExplodePlanet_03"));
+    Do("wait 1");
+    Assert.Null(Find("HAZOR"));
+  }
+
+  [Fact]
+  public void BoostAndBombWorkAndPickupsRestoreLivesBombsAndOrbs()
+  {
+    Launch("btnThermophylae");
+    player.godMode = true;
+    Do("wait 6", "touch 1000 200 1", "drag 1000 300 0.01 1");
+    Assert.True(player.isBoosting);
+    Do("release 1", "wait 1");
+    Assert.False(player.isBoosting);
+    Assert.InRange(Find("boostImg").GetComponent<Image>().fillAmount, 0.1f, 0.99f);
+    Do("wait 5");
+    Assert.Equal(1, Find("boostImg").GetComponent<Image>().fillAmount, 0.01f);
+
+    int enemies = Object.FindObjectsOfType<BasicEnemy>().Count(e => e.isActive);
+    Assert.True(enemies > 0);
+    Do("touch 1000 200 1", "release 1", "touch 1000 200 1", "release 1", "wait 1");
+    Assert.Equal(2, player.bombs);
+    Assert.True(Find("bomb3").GetComponent<Animator>().GetBool("isHidden"));
+    Assert.Equal(0, Object.FindObjectsOfType<BasicEnemy>().Count(e => e.isActive && e.name != "GHOST"));
+    Assert.Equal(1, ScoreManager.instance.bombCounter);
+
+    PoolMan.Spawn("Bomb", player.transform.position);
+    Do("wait 0.2");
+    Assert.Equal(3, player.bombs);
+    player.life.currentLife = 2;
+    PoolMan.Spawn("Life", player.transform.position);
+    Do("wait 0.2");
+    Assert.Equal(3, player.life.currentLife);
+    int cash = PlayerData.instance.tempCash;
+    PoolMan.Spawn("Points", player.transform.position);
+    Do("wait 0.5");
+    Assert.True(PlayerData.instance.tempCash > cash);
+    Assert.Equal((PlayerData.instance.tempCash - cash).ToString(), Text("orbsText"));
+  }
+
+  [Theory]
+  [InlineData("Blaster", "BlasterBullet")]
+  [InlineData("Sniper", "SniperBullet")]
+  [InlineData("Tracer", "HomingBullet")]
+  [InlineData("Mine", "PinBullet")]
+  public void EachWeaponsBulletsHitEnemiesAndKillsScoreAndRaiseTheMultiplier(string weapon, string bullet)
+  {
+    int index = new[] { "Blaster", "Sniper", "Tracer", "Mine" }.ToList().IndexOf(weapon);
+    Launch("btnThermophylae", (weapon + "_level", 0), ("last_weapon", index));
+    player.godMode = true;
+    Assert.Equal(weapon, player.m_weaponSystem.name);
+    bool fired = false, hurt = false;
+    float raised = 0;
+    Do("touch 1000 200 1");
+    for (int i = 0; i < 600 && ScoreManager.instance.killCounter < 5; i++)
+    {
+      // Hurt: an enemy hit but alive, or one killed away from the player (not rammed).
+      int kills = ScoreManager.instance.killCounter;
+      bool near = Object.FindObjectsOfType<BasicEnemy>().Any(e => (e.transform.position - player.transform.position).magnitude < 8);
+      AimAtNearestEnemy(new Vector2(1000, 200));
+      fired |= Find(bullet) != null;
+      hurt |= Object.FindObjectsOfType<BasicEnemy>().Any(e => e.isActive && e.m_currentHp < e.maxHp)
+        || (!near && ScoreManager.instance.killCounter > kills);
+      raised = Mathf.Max(raised, ScoreManager.instance.multiplierIm.fillAmount);
+    }
+    Assert.True(fired);
+    Assert.True(hurt);
+    Assert.True(ScoreManager.instance.killCounter >= 5);
+    Assert.True(ScoreManager.instance.baseScore > 0);
+    Assert.Equal(ScoreManager.instance.baseScore.ToString(), ScoreManager.instance.scoreText.text);
+    Assert.True(raised > 0);
+  }
+
+  [Fact]
+  public void TimeTrialCountsDownToASuccessWhoseOrbsAndHighScoreAreKeptThenHomeOffersAnAd()
+  {
+    Launch("btnNovusOrdo");
+    Assert.Equal("T  I  M  E", Text("modeText"));
+    string before = Text("timerText");
+    Do("wait 1");
+    Assert.NotEqual(before, Text("timerText"));
+    Assert.StartsWith("0 : 5", Text("timerText"));
+
+    Do("touch 1000 200 1");
+    for (int i = 0; i < 400 && States == "InGameState"; i++)
+      AimAtNearestEnemy(new Vector2(1000, 200));
+    Assert.Equal("MissionCompleteState", States);
+    Assert.True(Core.instance.isSuccess);
+    Do("release 1", "release", "wait 5");
+    var score = ScoreManager.instance;
+    int total = score.CalculateTotalScore();
+    Assert.True(score.killCounter > 0 && total > 0);
+    Assert.Equal("MiSSiON COMPLETE", Text("title"));
+    Assert.Equal(score.baseScore.ToString(), Text("enemyVal"));
+    Assert.Equal(total.ToString(), Text("totalScore"));
+    Assert.Equal(total, PlayerPrefs.GetInt("MORDOR_highscore"));
+    Assert.Equal(total.ToString(), Text("highscore"));
+    Assert.Equal(4500 + score.orbsCollected, PlayerPrefs.GetInt("pcash"));
+
+    Do("tap btn_home", "wait 3");
+    Assert.Equal("KState", States);
+    Assert.Equal((4500 + score.orbsCollected).ToString(), Text("orbText"));
+    Assert.Equal("N O T i C E / W A T C H   A D S   T O   G A I N   5 0 0   O R B S", Popup);
+    Do("tap btnYes", "wait 1");
+    Assert.Null(Popup);
+    Assert.Equal(4500 + score.orbsCollected, PlayerPrefs.GetInt("pcash"));
+  }
+}
