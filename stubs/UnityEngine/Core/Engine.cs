@@ -11,6 +11,8 @@ namespace UnityEngine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> components = new List<Component>();
+        internal static readonly List<Collider> colliders = new List<Collider>();
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static readonly List<MonoBehaviour> toStart = new List<MonoBehaviour>();
         static readonly List<Object> toDestroy = new List<Object>();
         static readonly List<(Object obj, float at)> timedDestroy = new List<(Object, float)>();
@@ -25,7 +27,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            objects.Clear(); components.Clear(); later.Clear(); toStart.Clear(); toDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
+            objects.Clear(); components.Clear(); later.Clear(); colliders.Clear(); bodies.Clear(); toStart.Clear(); toDestroy.Clear(); timedDestroy.Clear(); invokes.Clear();
             Coroutines.Clear();
             inFrame = false;
         }
@@ -46,7 +48,14 @@ namespace UnityEngine
         {
             go.inScene = true;
             objects.Add(go);
-            components.AddRange(go.components);
+            foreach (var c in go.components) Track(c);
+        }
+
+        static void Track(Component c)
+        {
+            components.Add(c);
+            if (c is Collider col) colliders.Add(col);
+            else if (c is Rigidbody rb) bodies.Add(rb);
         }
 
         /// <summary>Puts a built hierarchy into the scene, then wakes what is active in it.</summary>
@@ -87,7 +96,7 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c)
         {
-            components.Add(c);
+            Track(c);
             if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy) WakeOne(mb);
         }
 
@@ -276,9 +285,16 @@ namespace UnityEngine
                 toDestroy.Clear();
                 foreach (var o in batch) DestroyNow(o);
             }
+            Compact();
+            Application.RunPendingLoads();
+        }
+
+        static void Compact()
+        {
             objects.RemoveAll(o => o.destroyed);
             components.RemoveAll(c => c.destroyed);
-            Application.RunPendingLoads();
+            colliders.RemoveAll(c => c.destroyed);
+            bodies.RemoveAll(c => c.destroyed);
         }
 
         /// <summary>Destroys every scene object not kept with DontDestroyOnLoad.</summary>
@@ -286,8 +302,7 @@ namespace UnityEngine
         {
             foreach (var go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null && !go.keepOnLoad) DestroyNow(go);
-            objects.RemoveAll(o => o.destroyed);
-            components.RemoveAll(c => c.destroyed);
+            Compact();
             invokes.RemoveAll(i => !i.target);
             timedDestroy.Clear();
             toDestroy.Clear();

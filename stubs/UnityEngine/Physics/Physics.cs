@@ -59,7 +59,7 @@ namespace UnityEngine
         }
         public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
-        static List<Collider> Live() => Engine.SceneComponents().OfType<Collider>().Where(c => c.Live).ToList();
+        static List<Collider> Live() => Engine.colliders.Where(c => c.Live).ToList();
 
         public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(origin, direction, out _, Mathf.Infinity, DefaultRaycastLayers);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
@@ -82,9 +82,9 @@ namespace UnityEngine
             Vector3 d = direction.normalized;
             var hits = new List<RaycastHit>();
             if (d == Vector3.zero) return hits.ToArray();
-            foreach (var c in Live())
+            foreach (var c in Engine.colliders)
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers)) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !queriesHitTriggers) || !c.Live) continue;
                 if (c.Ray(origin, d, out float t, out Vector3 n) && t <= maxDistance)
                     hits.Add(new RaycastHit { point = origin + d * t, normal = n, distance = t, collider = c });
             }
@@ -93,7 +93,7 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
-            Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+            Engine.colliders.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Live && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
         public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) =>
             OverlapSphere(position, radius, layerMask).Length > 0;
@@ -117,9 +117,9 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (var rb in Engine.SceneComponents().OfType<Rigidbody>().ToList())
+            foreach (var rb in Engine.bodies.ToArray())
             {
-                if (!rb.gameObject.activeInHierarchy) continue;
+                if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
                 if (!rb.isKinematic)
                 {
                     rb.velocity += ((rb.useGravity ? gravity : Vector3.zero) + rb.force) * dt;
@@ -129,16 +129,18 @@ namespace UnityEngine
                 rb.force = Vector3.zero;
             }
 
-            var colliders = Live();
+            // Sweep along x: only colliders whose bounding spheres overlap on x are paired.
+            var colliders = Live().Select(c => (c, center: c.Center, r: c.BoundingRadius + 0.01f, rb: c.attachedRigidbody))
+                .OrderBy(e => e.center.x - e.r).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < colliders.Count; i++)
-                for (int j = i + 1; j < colliders.Count; j++)
+                for (int j = i + 1; j < colliders.Count && colliders[j].center.x - colliders[j].r <= colliders[i].center.x + colliders[i].r; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+                    Collider a = colliders[i].c, b = colliders[j].c;
+                    Rigidbody ra = colliders[i].rb, rb = colliders[j].rb;
                     if ((ra == null && rb == null) || (ra != null && ra == rb) || Ignored(a, b)) continue;
-                    float reach = a.BoundingRadius + b.BoundingRadius + 0.02f;
-                    if ((a.Center - b.Center).sqrMagnitude > reach * reach) continue;
+                    float reach = colliders[i].r + colliders[j].r;
+                    if ((colliders[i].center - colliders[j].center).sqrMagnitude > reach * reach) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     float gap = Gap(a, b, out _, out _);
                     if (gap > (trigger ? 0 : 0.01f)) continue;
