@@ -7,13 +7,6 @@ using Xunit;
 /// pause, the two modes and the results.</summary>
 public class MissionTests : Play
 {
-  /// <summary>Boots with the tutorial done, taps a world and waits until the controls are live.</summary>
-  void Launch(string worldButton, params (string, int)[] prefs)
-  {
-    Boot(prefs.Concat(new[] { ("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2) }).ToArray());
-    Do("tap " + worldButton, "wait 3");
-  }
-
   static Player player => Player.instance;
 
   [Fact]
@@ -73,21 +66,6 @@ public class MissionTests : Play
     Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));
   }
 
-  /// <summary>Holds the rotation pad and keeps it pointed at the boss, else the nearest enemy.</summary>
-  static void AimAtNearestEnemy(Vector2 pad)
-  {
-    var target = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive)
-      .OrderBy(e => e.isBoss ? 0 : 1).ThenBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
-    Vector3 local = target == null ? Vector3.forward : player.transform.InverseTransformDirection(target.transform.position - player.transform.position);
-    Vector2 aim = new Vector2(local.x, local.z).normalized * 80;
-    // A far target is also flown toward with the movement pad.
-    if (target != null && local.magnitude > 15)
-      Do("touch 200 200", $"drag {200 + aim.x} {200 + aim.y} 0.1");
-    else
-      Do("release");
-    Do($"drag {pad.x + aim.x} {pad.y + aim.y} 0.25 1");
-  }
-
   [Fact]
   public void ArcadeWavesBringEveryEnemyKindAndClearingThemIsASuccess()
   {
@@ -107,7 +85,7 @@ public class MissionTests : Play
         Do("release 1", "touch 1000 200 1", "release 1", "touch 1000 200 1");
         bombedAt = Time.time;
       }
-      AimAtNearestEnemy(new Vector2(1000, 200));
+      AimAt(e => e.isBoss ? 0 : 1);
       foreach (var e in Object.FindObjectsOfType<BasicEnemy>())
       {
         kinds.Add(e.name);
@@ -227,7 +205,7 @@ public class MissionTests : Play
       // Hurt: an enemy hit but alive, or one killed away from the player (not rammed).
       int kills = ScoreManager.instance.killCounter;
       bool near = Object.FindObjectsOfType<BasicEnemy>().Any(e => (e.transform.position - player.transform.position).magnitude < 8);
-      AimAtNearestEnemy(new Vector2(1000, 200));
+      AimAt(e => e.isBoss ? 0 : 1);
       fired |= Find(bullet) != null;
       hurt |= Object.FindObjectsOfType<BasicEnemy>().Any(e => e.isActive && e.m_currentHp < e.maxHp)
         || (!near && ScoreManager.instance.killCounter > kills);
@@ -253,7 +231,7 @@ public class MissionTests : Play
 
     Do("touch 1000 200 1");
     for (int i = 0; i < 400 && States == "InGameState"; i++)
-      AimAtNearestEnemy(new Vector2(1000, 200));
+      AimAt(e => e.isBoss ? 0 : 1);
     Assert.Equal("MissionCompleteState", States);
     Assert.True(Core.instance.isSuccess);
     Do("release 1", "release", "wait 5");

@@ -7,26 +7,6 @@ public class ModeTests : Play
 {
   static Player player => Player.instance;
 
-  void Launch(string worldButton, params (string, int)[] prefs)
-  {
-    Boot(prefs.Concat(new[] { ("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2) }).ToArray());
-    Do("tap " + worldButton, "wait 3");
-  }
-
-  /// <summary>Holds the rotation pad toward the target it picks, flying to it when it is far.</summary>
-  static void AimAt(System.Func<BasicEnemy, float> priority)
-  {
-    var target = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive).OrderBy(priority)
-      .ThenBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
-    Vector3 local = target == null ? Vector3.forward : player.transform.InverseTransformDirection(target.transform.position - player.transform.position);
-    Vector2 aim = new Vector2(local.x, local.z).normalized * 80;
-    if (target != null && local.magnitude > 15)
-      Do("touch 200 200", $"drag {200 + aim.x} {200 + aim.y} 0.1");
-    else
-      Do("release");
-    Do($"drag {1000 + aim.x} {200 + aim.y} 0.25 1");
-  }
-
   [Fact]
   public void InvasionTurretsDrainThePlanetAndItsDeathIsAFailureWithTheWorldExploding()
   {

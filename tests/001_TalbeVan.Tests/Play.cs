@@ -28,6 +28,29 @@ public abstract class Play : IDisposable
     Do("wait 2.5");
   }
 
+  /// <summary>Boots with the tutorial done, taps a world and waits until the controls are live.</summary>
+  protected void Launch(string worldButton, params (string, int)[] prefs)
+  {
+    Boot(prefs.Concat(new[] { ("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2) }).ToArray());
+    Do("tap " + worldButton, "wait 3");
+  }
+
+  /// <summary>The pilot: holds the rotation pad toward the enemy it picks (the lowest priority, then
+  /// the nearest), flying to it with the movement pad while it is far.</summary>
+  protected static void AimAt(Func<BasicEnemy, float> priority)
+  {
+    Transform player = Player.instance.transform;
+    var target = UnityEngine.Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive).OrderBy(priority)
+      .ThenBy(e => (e.transform.position - player.position).sqrMagnitude).FirstOrDefault();
+    Vector3 local = target == null ? Vector3.forward : player.InverseTransformDirection(target.transform.position - player.position);
+    Vector2 aim = new Vector2(local.x, local.z).normalized * 80;
+    if (target != null && local.magnitude > 15)
+      Do("touch 200 200", $"drag {200 + aim.x} {200 + aim.y} 0.1");
+    else
+      Do("release");
+    Do($"drag {1000 + aim.x} {200 + aim.y} 0.25 1");
+  }
+
   protected static void Do(params string[] commands)
   {
     foreach (var c in commands)

@@ -123,7 +123,7 @@ namespace UnityEngine
 
     public static class Resources
     {
-        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
 
         internal static void Reset() => loaded.Clear();
 
@@ -135,8 +135,9 @@ namespace UnityEngine
                 return type == null || type.IsInstanceOfType(o) ? o : Pick(o as GameObject, type);
             string baseName = Path.Combine(Application.dataRoot, "Resources", path);
             string dir = Path.GetDirectoryName(baseName), file = Path.GetFileName(baseName);
+            // Resource paths are not case-sensitive, as in Unity.
             string found = Directory.Exists(dir)
-                ? Directory.GetFiles(dir, file + ".*").FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == file) : null;
+                ? Directory.GetFiles(dir).FirstOrDefault(f => string.Equals(Path.GetFileNameWithoutExtension(f), file, StringComparison.OrdinalIgnoreCase)) : null;
             if (found == null)
             {
                 o = Placeholder.Make(path, type);

@@ -294,13 +294,14 @@ namespace UnityEngine
             string s = Unquote(item);
             int colon = s.IndexOf(':'), dot = s.IndexOf('.', colon), paren = s.IndexOf('(', dot);
             var go = byPath[s.Substring(0, colon)];
-            var target = go.GetComponent(TypeByName(s.Substring(colon + 1, dot - colon - 1)));
+            string typeName = s.Substring(colon + 1, dot - colon - 1);
+            Type type = TypeByName(typeName) ?? throw new Exception("no component type " + typeName);
             string method = paren < 0 ? s.Substring(dot + 1) : s.Substring(dot + 1, paren - dot - 1);
             string arg = paren < 0 ? null : s.Substring(paren + 1, s.Length - paren - 2);
-            var call = new PersistentCall { target = target, method = method };
+            var call = new PersistentCall { target = go.GetComponent(type), owner = go, type = typeName, method = method };
             if (!string.IsNullOrEmpty(arg))
             {
-                var mi = Messages.Find(target.GetType(), method).First(x => x.GetParameters().Length == 1);
+                var mi = Messages.Find(type, method).First(x => x.GetParameters().Length == 1);
                 call.argument = Convert(arg, mi.GetParameters()[0].ParameterType, byPath);
             }
             return call;

@@ -55,16 +55,21 @@ namespace UnityEngine.Events
 
 namespace UnityEngine
 {
-    /// <summary>A listener set in a data file: a method of a component, with its argument if it has one.</summary>
+    /// <summary>A listener set in a data file: a method of a component, with its argument if it has one.
+    /// A component that the object gets only while the game runs (a game state) is looked up when
+    /// the event fires.</summary>
     [Serializable]
     internal class PersistentCall
     {
         public Object target;
+        public GameObject owner;
+        public string type;
         public string method;
         public object argument;
 
         internal void Invoke(object eventArg)
         {
+            if (!target && owner) target = owner.GetComponent(DataFile.TypeByName(type));
             if (!target) return;
             foreach (var m in Messages.Find(target.GetType(), method))
             {

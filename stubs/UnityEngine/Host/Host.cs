@@ -55,6 +55,14 @@ namespace UnityEngine
         public static void Start(string dataRoot, params string[] levels) => Start(dataRoot, Console.Out, levels);
         public static void Start(string dataRoot, TextWriter writer, params string[] levels)
         {
+            Load(dataRoot, writer, levels);
+            Engine.Frame();
+        }
+
+        /// <summary>As Start, but runs no frame: the first scene is loaded and awake, as the scene
+        /// data left it.</summary>
+        public static void Load(string dataRoot, TextWriter writer, params string[] levels)
+        {
             output = Debug.output = writer;
             Statics.LoadScripts(dataRoot);
             Statics.ResetGame();
@@ -66,7 +74,6 @@ namespace UnityEngine
             Application.dataRoot = dataRoot;
             Application.levels = levels;
             Application.LoadLevel(0);
-            Engine.Frame();
         }
 
         public static void Frame() => Engine.Frame();
@@ -194,6 +201,10 @@ namespace UnityEngine
                     output.WriteLine("  [" + button.name + "]" + (button.IsInteractable() ? "" : " (off)") + (sprite != null ? " " + sprite.name : ""));
                 }
             }
+            // Other UI (NGUI) that takes taps, by object.
+            foreach (var go in order.OfType<MonoBehaviour>().Where(m => m.isActiveAndEnabled && Messages.Has(m.GetType(), "OnClick"))
+                .Select(m => m.gameObject).Distinct())
+                output.WriteLine("  [" + go.name + "]");
             if (Engine.SceneComponents().OfType<EventSystems.EventSystem>().Any() && EventSystems.EventSystem.current == null)
                 output.WriteLine("  (the UI takes no input now)");
             ShowExtra?.Invoke(output);
