@@ -37,20 +37,20 @@ namespace UnityEngine
 
         internal static void LoadScene(string file)
         {
-            var roots = Build(file, out var pending);
+            var roots = Build(file);
             foreach (var r in roots) Engine.AddToScene(r);
         }
 
         internal static GameObject LoadPrefab(string file)
         {
-            var roots = Build(file, out _);
+            var roots = Build(file);
             return roots.Count == 0 ? null : roots[0];
         }
 
-        static List<GameObject> Build(string file, out List<Node> nodes)
+        static List<GameObject> Build(string file)
         {
             var roots = new List<GameObject>();
-            nodes = new List<Node>();
+            var nodes = new List<Node>();
             var stack = new List<(int indent, Node node)>();
             (int indent, List<string> fields) lastComp = (-1, null);
             int lineNo = 0;

@@ -231,12 +231,14 @@ namespace UnityEngine
     /// seen, before its scripts ran; collections are copied afresh each time.</summary>
     internal static class Statics
     {
+        static readonly HashSet<string> loadedFolders = new HashSet<string>();
         static readonly Dictionary<Assembly, List<(FieldInfo field, object value)>> initial = new Dictionary<Assembly, List<(FieldInfo, object)>>();
 
         /// <summary>Loads the scripts' assemblies beside the data (those that use this engine), so that
         /// their components can be found by name.</summary>
         internal static void LoadScripts(string folder)
         {
+            if (!loadedFolders.Add(Path.GetFullPath(folder))) return;
             foreach (var file in Directory.GetFiles(folder, "*.dll"))
             {
                 try
