@@ -79,4 +79,12 @@ public class TouchPadTests : Play
     Assert.Equal(fired, bullets);
     Near(at, player.position, 0.01f);
   }
+
+  [Fact]
+  public void FirstTapOfTheLookPadFiresStraightAhead()
+  {
+    Do("touch 900 300 1", "wait 0.6");
+    var bullet = UnityEngine.Object.FindObjectOfType<BulletScript>();
+    Near(new Vector3(0, 1, 4), bullet.transform.position, 0.5f);
+  }
 }

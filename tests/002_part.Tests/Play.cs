@@ -17,9 +17,10 @@ public abstract class Play : IDisposable
   protected Play(bool mobile)
   {
     Host.Seed = 1;
-    Host.Start(AppContext.BaseDirectory, log, "Main");
+    Host.Load(AppContext.BaseDirectory, log, "Main");
     if (mobile)
       core.OtherThanMobile = false;
+    Host.Frame();
   }
 
   protected static Core core => UnityEngine.Object.FindObjectOfType<Core>();
