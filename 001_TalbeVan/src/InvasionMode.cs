@@ -6,7 +6,7 @@ public class InvasionMode : GameModeManager {
     float interval = 0;
 
     /// <summary>
-    /// World life drains by diminishPower each frame while enemies are present; a value of 15000
+    /// World life drains by diminishPower each unpaused frame while enemies are present; a value of 15000
     /// lasts 150 frames at a power of 100.
     /// </summary>
     int m_worldLife = 15000;
@@ -39,7 +39,8 @@ public class InvasionMode : GameModeManager {
             timer = 0;
         }
 
-        if (active_enemies > 0)
+        // The drain stops while the game is paused (timeScale 0), as the spawn timer does.
+        if (active_enemies > 0 && Time.timeScale > 0)
         {
             UpdateWorld();
         }

@@ -200,9 +200,10 @@ public class TutorialManager2 : BasicGameSingleton<TutorialManager2>
     /// <param name="type">Type.</param>
     private bool IsDelegateAvailable(NorteFen.TutorialUnitType type)
     {
-        // True means the caller must ignore this input: either another unit is current or the
-        // whole tutorial is finished.
+        // True means the caller must ignore this input: another unit is current, no unit with
+        // actions was set (outside the tutorial world), or the whole tutorial is finished.
         return tutorialUnitValue.type != type
+            || tutorialUnitValue.tutorialActionMapCount == 0
             || isTutorialFinished();
     }
 

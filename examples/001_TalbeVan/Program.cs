@@ -16,7 +16,6 @@ class Program
       if (game)
         w.WriteLine("  state: " + string.Join(" > ", game.GetComponents<BasicGameState>().Select(s => s.GetType().Name)));
     };
-    if (Environment.GetEnvironmentVariable("DBG") != null) Host.ShowExtra += w => { foreach (var t in UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Text>()) w.WriteLine("T " + t.name + " [" + t.text + "] a=" + t.color.a + " pos=" + t.transform.position + " s=" + t.transform.lossyScale); };
     Host.Run(Console.In);
   }
 }

@@ -21,6 +21,10 @@ public class ModeTests : Play
     Assert.Contains(Object.FindObjectsOfType<BasicEnemy>(), e => e.name == "TURRET" && e.isActive);
     Do("wait 3");
     Assert.True(int.Parse(Text("InvasionWorldLife")) < life);
+    life = int.Parse(Text("InvasionWorldLife"));
+    Do("tap btnPause", "wait 10");
+    Assert.Equal(life, int.Parse(Text("InvasionWorldLife")));
+    Do("tap btnResume", "wait 0.5");
     for (int i = 0; i < 300 && States == "InGameState"; i++) Do("wait 0.5");
     Assert.Equal("MissionCompleteState", States);
     Assert.False(Core.instance.isSuccess);

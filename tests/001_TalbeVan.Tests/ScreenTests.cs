@@ -42,6 +42,10 @@ public class ScreenTests : Play
     Do("tap StartButton", "wait 1");
     Assert.Equal("InGameState", States);
     Assert.Equal("HAZOR", Core.worldSelected);
+
+    // Outside the tutorial world, with the tutorial not done, the pads fly and a swipe up boosts.
+    Do("wait 6", "touch 200 200", "drag 200 300 0.5", "touch 1000 200 1", "drag 1000 300 0.01 1");
+    Assert.True(Player.instance.isBoosting);
   }
 
   [Fact]
