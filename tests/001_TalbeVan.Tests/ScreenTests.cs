@@ -9,14 +9,17 @@ using Xunit;
 /// store and stage select.</summary>
 public class ScreenTests : Play
 {
-  /// <summary>Boots with the Game scene's default state set to the old main menu, as its data would.</summary>
+  /// <summary>Boots with the Game scene's default state set to the old main menu and its planets on,
+  /// as its data would.</summary>
   void BootMainMenu()
   {
     Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
     PlayerPrefs.DeleteAll();
     PlayerPrefs.Save();
     Host.Load(AppContext.BaseDirectory, log, "Loading", "Game");
-    UnityEngine.Object.FindObjectOfType<Game>().defaultGameState = GameStateType.MAIN_MENU;
+    var game = UnityEngine.Object.FindObjectOfType<Game>();
+    game.defaultGameState = GameStateType.MAIN_MENU;
+    game.transform.Find("Stages").gameObject.SetActive(true);
     Do("wait 2.5");
   }
 
