@@ -172,9 +172,11 @@ public class MissionTests : Play
     Assert.Equal(0, Object.FindObjectsOfType<BasicEnemy>().Count(e => e.isActive && e.name != "GHOST"));
     Assert.Equal(1, ScoreManager.instance.bombCounter);
 
-    PoolMan.Spawn("Bomb", player.transform.position);
-    Do("wait 0.2");
-    Assert.Equal(3, player.bombs);
+    // A pickup pays once, however the ship flies over it.
+    player.bombs = 1;
+    PoolMan.Spawn("Bomb", player.transform.position + player.transform.forward * 5 + player.transform.right * 3);
+    Do("touch 200 200", "drag 260 300 0.1", "wait 1.5", "release");
+    Assert.Equal(2, player.bombs);
     player.life.currentLife = 2;
     PoolMan.Spawn("Life", player.transform.position);
     Do("wait 0.2");

@@ -1,6 +1,6 @@
 // Part of the Unity stand-in: the host program's side. It starts a part at its first scene, runs
 // frames, and plays the typed commands that take the place of the player's hands and eyes:
-//   tap NAME             press and release the active UI object called NAME
+//   tap NAME             press and release the active UI or 3D object called NAME, if on the screen
 //   touch X Y [ID]       put a finger down at screen pixels X Y (one frame)
 //   drag X Y SECONDS [ID] move that finger to X Y over that time
 //   release [ID]         lift the finger (one frame)
@@ -154,10 +154,21 @@ namespace UnityEngine
         {
             var go = Engine.SceneObjects().LastOrDefault(g => g.name == name && g.activeInHierarchy);
             if (go == null) { output.WriteLine("no active object called " + name); return; }
-            // As a finger would, the tap lands on whatever UI is drawn on top at that spot.
-            if (go.transform is RectTransform rt && EventSystems.EventSystem.current != null)
+            // As a finger would, the tap reaches only what is on the screen (UI, or a 3D object that
+            // renders where the main camera sees it; other UI, NGUI's, as it is), and lands on
+            // whatever UI is drawn on top at that spot.
+            var renderers = go.GetComponentsInChildren<Renderer>();
+            if (go.transform is RectTransform || renderers.Length > 0)
             {
-                var top = EventSystems.EventSystem.RaycastUI(rt.ScreenRect().center);
+                Vector2? at = null;
+                if (go.transform is RectTransform rt) { if (Shown(rt)) at = rt.ScreenRect().center; }
+                else if (renderers.Any(r => r.isVisible) && Camera.main != null)
+                {
+                    Vector3 s = Camera.main.WorldToScreenPoint(go.transform.position);
+                    if (s.z > 0 && new Rect(0, 0, Screen.width, Screen.height).Contains(s)) at = s;
+                }
+                if (at == null) { output.WriteLine(name + " is not on the screen"); return; }
+                var top = EventSystems.EventSystem.current == null ? null : EventSystems.EventSystem.RaycastUI(at.Value);
                 if (top != null && !top.transform.IsChildOf(go.transform))
                 {
                     output.WriteLine(name + " is under " + top.name);
@@ -182,9 +193,9 @@ namespace UnityEngine
             foreach (var g in Engine.SceneComponents().OfType<GUIText>().Where(g => g.isActiveAndEnabled && g.color.a > 0))
                 output.WriteLine("  " + g.name + ": " + g.text);
             var order = Engine.DrawOrder<Behaviour>();
-            // What an opaque image drawn later covers is not seen (nor touched).
+            // What an opaque image drawn later covers is not seen, whether or not the image takes clicks.
             var covers = order.Select((c, i) => (c, i))
-                .Where(p => p.c is UI.Image im && im.raycastTarget && im.color.a >= 0.99f && Visible(im)).ToList();
+                .Where(p => p.c is UI.Image im && im.color.a >= 0.99f && Visible(im)).ToList();
             bool Covered(Behaviour b, int i) => b.transform is RectTransform r && covers.Any(p => p.i > i && !p.c.transform.IsChildOf(b.transform)
                 && ((RectTransform)p.c.transform).ScreenRect().Contains(r.ScreenRect().center));
             for (int i = 0; i < order.Count; i++)
@@ -211,16 +222,17 @@ namespace UnityEngine
         }
 
         /// <summary>Active, on screen, not scaled to nothing and not faded out by a CanvasGroup.</summary>
-        static bool Visible(Behaviour b)
+        static bool Visible(Behaviour b) => b.isActiveAndEnabled && Shown(b.transform);
+
+        static bool Shown(Transform transform)
         {
-            if (!b.isActiveAndEnabled) return false;
-            for (Transform t = b.transform; t != null; t = t.parent)
+            for (Transform t = transform; t != null; t = t.parent)
             {
                 if (t.localScale.x == 0 || t.localScale.y == 0) return false;
                 var group = t.GetComponent<CanvasGroup>();
                 if (group != null && group.alpha <= 0.05f) return false;
             }
-            if (!(b.transform is RectTransform rt)) return true;
+            if (!(transform is RectTransform rt)) return true;
             Rect r = rt.ScreenRect();
             return r.xMax > 0 && r.yMax > 0 && r.xMin < Screen.width && r.yMin < Screen.height;
         }

@@ -142,10 +142,12 @@ namespace UnityEngine
                     float reach = colliders[i].r + colliders[j].r;
                     if ((colliders[i].center - colliders[j].center).sqrMagnitude > reach * reach) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
+                    // A gap of float noise (overlapping shapes that touch at their rims) is touching.
                     float gap = Gap(a, b, out _, out _);
-                    if (gap > (trigger ? 0 : 0.01f)) continue;
+                    if (gap > (trigger ? 1e-4f : 0.01f)) continue;
                     if (!trigger) Separate(a, ra, b, rb);
-                    now.Add((a, b));
+                    // One order for a pair however the sweep sorts it, so a meeting stays one pair.
+                    now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
 
             foreach (var pair in now)

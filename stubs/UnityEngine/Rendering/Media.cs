@@ -16,15 +16,18 @@ namespace UnityEngine
         public Color startColor = Color.white;
         public float startSize = 1;
         internal bool playing, emitting = true;
+        float started;
 
-        public bool isPlaying => playing;
-        public bool isStopped => !playing;
+        /// <summary>One that does not loop stops after its duration.</summary>
+        public bool isPlaying => playing && (loop || Time.time - started < duration);
+        public bool isStopped => !isPlaying;
         public bool enableEmission { get => emitting; set => emitting = value; }
         public void Play() => Play(true);
         public void Play(bool withChildren)
         {
             playing = true;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = true;
+            started = Time.time;
+            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) { p.playing = true; p.started = Time.time; }
         }
         public void Stop() => Stop(true);
         public void Stop(bool withChildren)
