@@ -18,16 +18,11 @@ namespace UnityEngine
         static readonly List<(string name, bool additive)> pending = new List<(string, bool)>();
 
         public static int loadedLevel { get; private set; }
-        public static string loadedLevelName => levels.Length > 0 ? levels[loadedLevel] : "";
         public static bool isLoadingLevel => pending.Count > 0;
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static string persistentDataPath => PlayerPrefs.Folder;
-        public static string dataPath => dataRoot;
         public static string version => "1.0";
 
         internal static void Reset() { pending.Clear(); loadedLevel = 0; running = false; }
@@ -61,7 +56,6 @@ namespace UnityEngine
                 {
                     Engine.UnloadScene();
                     loadedLevel = Math.Max(0, Array.IndexOf(levels, name));
-                    Time.levelLoadTime = Time.time;
                 }
                 DataFile.LoadScene(Path.Combine(dataRoot, "Scenes", name + ".scene"));
                 pending.RemoveAt(0);
@@ -70,7 +64,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
         public static void Quit() => Host.quitRequested = true;
-        public static void CaptureScreenshot(string path) { }
     }
 
     public static class PlayerPrefs
@@ -104,13 +97,9 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) =>
             Values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
         public static void SetFloat(string key, float value) => Values[key] = value.ToString(CultureInfo.InvariantCulture);
-        public static void SetString(string key, string value) => Values[key] = value;
-        public static void DeleteKey(string key) => Values.Remove(key);
         public static void DeleteAll() => Values.Clear();
 
         public static void Save()
@@ -152,15 +141,12 @@ namespace UnityEngine
 
         static Object Pick(GameObject go, Type type) =>
             go != null && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
-
-        public static void UnloadUnusedAssets() { }
     }
 
     public class TextAsset : Object
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 }

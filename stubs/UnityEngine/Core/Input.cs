@@ -39,26 +39,23 @@ namespace UnityEngine
 
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly HashSet<string> held = new HashSet<string>();
-        static readonly HashSet<string> pressed = new HashSet<string>(), released = new HashSet<string>();
         static readonly List<Finger> fingers = new List<Finger>();
         static (Vector2 pos, float time, int taps) lastTap = (Vector2.zero, -10, 0);
 
         public static Vector3 mousePosition { get; internal set; }
         public static Vector3 acceleration { get; internal set; }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; }
 
         internal static void Reset()
         {
-            axes.Clear(); held.Clear(); pressed.Clear(); released.Clear(); fingers.Clear();
+            axes.Clear(); held.Clear(); fingers.Clear();
             mousePosition = Vector3.zero; acceleration = Vector3.zero; lastTap = (Vector2.zero, -10, 0);
         }
 
         internal static void SetAxis(string name, float value) => axes[name] = value;
         internal static void SetButton(string name, bool down)
         {
-            if (down && held.Add(name)) pressed.Add(name);
-            if (!down && held.Remove(name)) released.Add(name);
+            if (down) held.Add(name);
+            else held.Remove(name);
         }
 
         internal static void TouchDown(int id, Vector2 p)
@@ -100,7 +97,6 @@ namespace UnityEngine
         {
             fingers.RemoveAll(f => f.up && f.phase == TouchPhase.Ended);
             foreach (var f in fingers) f.last = f.position;
-            pressed.Clear(); released.Clear();
         }
 
         public static int touchCount => fingers.Count;
@@ -112,16 +108,9 @@ namespace UnityEngine
         public static Touch[] touches => Enumerable.Range(0, touchCount).Select(GetTouch).ToArray();
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetButton(string buttonName) => held.Contains(buttonName);
-        public static bool GetButtonDown(string buttonName) => pressed.Contains(buttonName);
-        public static bool GetButtonUp(string buttonName) => released.Contains(buttonName);
         public static bool GetKey(KeyCode key) => held.Contains(key.ToString());
-        public static bool GetKeyDown(KeyCode key) => pressed.Contains(key.ToString());
-        public static bool GetKeyUp(KeyCode key) => released.Contains(key.ToString());
         public static bool GetKey(string name) => held.Contains(name);
         public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
-        public static bool GetMouseButtonDown(int button) => pressed.Contains("mouse" + button);
-        public static bool GetMouseButtonUp(int button) => released.Contains("mouse" + button);
     }
 }

@@ -20,9 +20,7 @@ namespace UnityEngine
             get => new Vector2(localPos.x, localPos.y);
             set => localPos = new Vector3(value.x, value.y, localPos.z);
         }
-        public Vector3 anchoredPosition3D { get => localPos; set => localPos = value; }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public Vector2 offsetMin { get; set; }
 
         /// <summary>The rectangle in world units, which on an overlay canvas are screen pixels.</summary>
         internal Rect ScreenRect()
@@ -31,6 +29,5 @@ namespace UnityEngine
             Vector3 a = TransformPoint(new Vector3(r.xMin, r.yMin, 0)), b = TransformPoint(new Vector3(r.xMax, r.yMax, 0));
             return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
         }
-        public Vector2 offsetMax { get; set; }
     }
 }

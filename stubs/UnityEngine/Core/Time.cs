@@ -13,15 +13,9 @@ namespace UnityEngine
 
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
-        internal static float levelLoadTime;
         public static int frameCount { get; private set; }
         public static float unscaledDeltaTime => FrameSeconds;
         public static float deltaTime => FrameSeconds * scale;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get => FrameSeconds * scale; set { } }
-        public static float fixedTime => time;
         public static float timeScale
         {
             get => scale;
@@ -30,7 +24,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = unscaledTime = levelLoadTime = 0; frameCount = 0; scale = 1;
+            time = unscaledTime = 0; frameCount = 0; scale = 1;
         }
 
         internal static void BeginFrame()
@@ -45,16 +39,10 @@ namespace UnityEngine
     {
         public static int width { get; internal set; } = 1280;
         public static int height { get; internal set; } = 720;
-        public static float dpi => 96;
-        public static bool fullScreen { get; set; }
-        public static int sleepTimeout { get; set; }
         public static ScreenOrientation orientation { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
-
-    public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
@@ -72,14 +60,9 @@ namespace UnityEngine
             errors.Add(e.ToString());
             Write("Exception: ", e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void Break() { }
-        public static bool isDebugBuild => true;
 
         static void Write(string prefix, object message) => output.WriteLine(prefix + message);
     }

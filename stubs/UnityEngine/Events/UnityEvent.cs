@@ -14,8 +14,6 @@ namespace UnityEngine.Events
     {
         internal List<UnityEngine.PersistentCall> persistent = new List<UnityEngine.PersistentCall>();
 
-        public int GetPersistentEventCount() => persistent.Count;
-
         protected void InvokePersistent(object arg)
         {
             foreach (var call in persistent.ToArray()) call.Invoke(arg);

@@ -26,7 +26,6 @@ namespace UnityEngine
         {
             get { float m = magnitude; return m > 1e-5f ? this / m : zero; }
         }
-        public void Normalize() { this = normalized; }
 
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;

@@ -25,8 +25,6 @@ namespace UnityEngine
         internal abstract float BoundingRadius { get; }
         internal virtual bool Contains(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude < 1e-10f;
 
-        public Vector3 ClosestPointOnBounds(Vector3 p) => ClosestPoint(p);
-
         protected float MaxScale
         {
             get { var s = transform.lossyScale; return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
@@ -189,13 +187,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1;
         public float drag;
-        public float angularDrag = 0.05f;
         public bool useGravity = true;
         public bool isKinematic;
-        public bool freezeRotation;
         internal Vector3 force;
 
         public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
@@ -210,12 +205,8 @@ namespace UnityEngine
             }
         }
         public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void Sleep() { velocity = Vector3.zero; }
-        public void WakeUp() { }
     }
 
     public struct RaycastHit
@@ -248,6 +239,5 @@ namespace UnityEngine
     {
         public Vector3 origin, direction;
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-        public Vector3 GetPoint(float d) => origin + direction * d;
     }
 }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
 
         public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;
@@ -57,7 +56,6 @@ namespace UnityEngine
             ignored[layer1, layer2] = ignore;
             ignored[layer2, layer1] = ignore;
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2) => ignored[layer1, layer2];
 
         static List<Collider> Live() => Engine.colliders.Where(c => c.Live).ToList();
 
@@ -94,9 +92,6 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, AllLayers);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
             Engine.colliders.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Live && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
-
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers) =>
-            OverlapSphere(position, radius, layerMask).Length > 0;
 
         /// <summary>The nearest points of two convex shapes, by alternating projection.</summary>
         static float Gap(Collider a, Collider b, out Vector3 pa, out Vector3 pb)

@@ -7,16 +7,12 @@ namespace UnityEngine
         public static void Begin(int mode) { }
         public static void End() { }
         public static void Vertex(Vector3 v) { }
-        public static void Vertex3(float x, float y, float z) { }
         public static void Color(Color c) { }
-        public static void PushMatrix() { }
-        public static void PopMatrix() { }
     }
 
     public static class GUI
     {
         public static void Box(Rect position, string text) { }
-        public static void Label(Rect position, string text) { }
         public static bool Button(Rect position, string text) => false;
     }
 
@@ -25,6 +21,5 @@ namespace UnityEngine
         public static Color color { get; set; }
         public static void DrawWireSphere(Vector3 center, float radius) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
     }
 }

@@ -13,14 +13,11 @@ namespace UnityEngine
         public bool playOnAwake = true;
         public float duration = 1;
         public bool loop;
-        public Color startColor = Color.white;
-        public float startSize = 1;
         internal bool playing, emitting = true;
         float started;
 
         /// <summary>One that does not loop stops after its duration.</summary>
         public bool isPlaying => playing && (loop || Time.time - started < duration);
-        public bool isStopped => !isPlaying;
         public bool enableEmission { get => emitting; set => emitting = value; }
         public void Play() => Play(true);
         public void Play(bool withChildren)
@@ -38,7 +35,6 @@ namespace UnityEngine
         public void Pause() => playing = false;
         public void Clear() { }
         public void Clear(bool withChildren) { }
-        public void Emit(int count) { }
     }
 
     public class Animator : Behaviour
@@ -55,10 +51,6 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) ? (float)v : 0;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
-        public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
     }
 
     public class Mesh : Object
@@ -114,13 +106,11 @@ namespace UnityEngine
     public static class RenderSettings
     {
         public static Material skybox { get; set; } = new Material { name = "Skybox" };
-        public static Color ambientLight { get; set; }
     }
 
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1;
     }
 
     public enum FFTWindow { Rectangular, Triangle, Hamming, Hanning, Blackman, BlackmanHarris }
@@ -148,7 +138,6 @@ namespace UnityEngine
         public float volume = 1;
         public float pitch = 1;
         public float pan;
-        public float panStereo;
         public bool loop;
         public bool mute;
         public bool playOnAwake = true;
@@ -159,14 +148,10 @@ namespace UnityEngine
         public float time { get; set; }
         public void Play() => playing = clip != null;
         public void PlayDelayed(float delay) => Play();
-        public void PlayOneShot(AudioClip c) { }
-        public void PlayOneShot(AudioClip c, float volumeScale) { }
         public void Pause() => playing = false;
-        public void UnPause() => Play();
         public void Stop() => playing = false;
         public float[] GetSpectrumData(int numSamples, int channel, FFTWindow window) => new float[numSamples];
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples, 0, samples.Length);
-        public float[] GetOutputData(int numSamples, int channel) => new float[numSamples];
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
     }

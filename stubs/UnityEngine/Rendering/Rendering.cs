@@ -36,8 +36,6 @@ namespace UnityEngine
         /// <summary>Nothing is drawn here, so what is read from the screen is blank.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
         public void Apply() { }
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
-        public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
 
         /// <summary>A real PNG of the texture's pixels (8-bit RGBA).</summary>
         public byte[] EncodeToPNG()
@@ -101,10 +99,7 @@ namespace UnityEngine
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get; set; }
         public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public int renderQueue { get; set; }
 
-        public bool HasProperty(string property) => colors.ContainsKey(property) || floats.ContainsKey(property);
         public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.white;
         public void SetColor(string property, Color value) => colors[property] = value;
         public float GetFloat(string property) => floats.TryGetValue(property, out var f) ? f : 0;
@@ -119,9 +114,6 @@ namespace UnityEngine
 
         public bool enabled { get => isEnabled; set => isEnabled = value; }
         public bool isVisible => isEnabled && gameObject.activeInHierarchy;
-        public int sortingOrder { get; set; }
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
 
         /// <summary>The renderer's own copy of its material, made on first use, as in Unity.</summary>
         public Material material
@@ -158,14 +150,8 @@ namespace UnityEngine
     public class TrailRenderer : Renderer
     {
         public float time = 5;
-        public float startWidth, endWidth;
+        public float startWidth;
         public void Clear() { }
-    }
-
-    public class LineRenderer : Renderer
-    {
-        public void SetPosition(int index, Vector3 position) { }
-        public void SetVertexCount(int count) { }
     }
 
     public class GUIElement : Behaviour { }
@@ -194,7 +180,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor;
         public float depth;
         public int cullingMask = -1;
         public float[] layerCullDistances = new float[32];
@@ -219,21 +204,9 @@ namespace UnityEngine
             float halfW = halfH * aspect;
             return new Vector3(0.5f + local.x / halfW / 2, 0.5f + local.y / halfH / 2, local.z);
         }
-        public Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            float halfH = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
-            float halfW = halfH * aspect;
-            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2 * halfW, (v.y - 0.5f) * 2 * halfH, v.z);
-        }
         public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
         public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
-        public Ray ScreenPointToRay(Vector3 s)
-        {
-            Vector3 far = ScreenToWorldPoint(new Vector3(s.x, s.y, 1));
-            return orthographic ? new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, 0)), transform.forward) : new Ray(transform.position, far - transform.position);
-        }
     }
 
     public struct Matrix4x4
@@ -266,10 +239,8 @@ namespace UnityEngine
         /// <summary>The clip last asked for with Play or CrossFade.</summary>
         public string playing { get; private set; }
         public string[] clips = new string[0];
-        public bool playAutomatically = true;
 
         public bool isPlaying => playing != null;
-        public bool IsPlaying(string name) => playing == name;
         public bool Play() => Play(clips.FirstOrDefault());
         public bool Play(string animation)
         {

@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        public GameObject selectedObject { get; set; }
         public bool used { get; private set; }
         public void Use() => used = true;
     }
