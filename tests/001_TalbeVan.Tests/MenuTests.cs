@@ -13,7 +13,13 @@ public class MenuTests : Play
     Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
     Host.Start(AppContext.BaseDirectory, log, "Loading", "Game");
     Assert.StartsWith("TIP:", Text("tipsText"));
-    Do("wait 0.1");
+    Do("wait 0.02");
+    string loading = Shown();
+    Assert.Contains("bgText: LOADING", loading);
+    Assert.Contains("tipsText: TIP:", loading);
+    Assert.Contains("[btnLoadingBG]", loading);
+    Assert.DoesNotContain("orbText", loading);
+    Do("wait 0.08");
     Assert.Equal("KState", States);
     Assert.True(Find("Loading").activeSelf);
 
@@ -21,6 +27,8 @@ public class MenuTests : Play
     Assert.Null(Find("Loading"));
     Assert.True(Find("KPanel").activeInHierarchy);
     Assert.Equal("4500", Text("orbText"));
+    Assert.Contains("orbText: 4500", Shown());
+    Assert.DoesNotContain("LOADING", Shown());
     Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));
     Assert.Equal(0, PlayerPrefs.GetInt("Buster_owned", -1));
     Assert.Equal(-1, PlayerPrefs.GetInt("Sniper_level"));

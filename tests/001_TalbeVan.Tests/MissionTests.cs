@@ -60,7 +60,9 @@ public class MissionTests : Play
     Assert.True(player.canMove);
 
     PlayerData.instance.tempCash += 50;
-    Do("tap btnPause", "wait 0.5", "tap btnAbort", "wait 3");
+    Do("tap btnPause", "wait 0.5", "tap btnAbort", "wait 0.1");
+    Assert.Contains("bgText: LOADING", Shown());
+    Do("wait 2.9");
     Assert.Equal("KState", States);
     Assert.Equal(1, PlayerPrefs.GetInt("last_ship"));
     Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));

@@ -64,6 +64,14 @@ public abstract class Play : IDisposable
   protected static GameObject Find(string name) =>
     UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).LastOrDefault(g => g.name == name);
 
+  /// <summary>What `show` prints now.</summary>
+  protected string Shown()
+  {
+    int from = log.GetStringBuilder().Length;
+    Do("show");
+    return log.ToString().Substring(from);
+  }
+
   protected static string Text(string name) => Find(name).GetComponent<Text>().text;
   protected static bool Interactable(string name) => Find(name).GetComponent<Button>().IsInteractable();
 

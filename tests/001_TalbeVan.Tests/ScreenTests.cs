@@ -135,7 +135,11 @@ public class ScreenTests : Play
     Assert.NotNull(Find("ExplodePlanet_03"));
     Assert.Equal(4530, PlayerPrefs.GetInt("pcash"));
     Assert.Null(Find("btn_home"));
-    Do("wait 1.5", "tap btn_home", "wait 3");
+    Do("wait 0.5");
+    Assert.Contains("ExplodePlanet_03 at", Shown());
+    Do("wait 1", "tap btn_home", "wait 0.1");
+    Assert.Contains("bgText: LOADING", Shown());
+    Do("wait 2.9");
     Assert.Equal("KState", States);
   }
 

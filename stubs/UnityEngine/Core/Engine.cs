@@ -35,11 +35,13 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o.destroyed);
         internal static IEnumerable<Component> SceneComponents() => components.Where(c => !c.destroyed);
 
-        /// <summary>Components of a kind in drawing order: roots as loaded, each hierarchy depth first.</summary>
+        /// <summary>Components of a kind in drawing order: roots by their canvas's sorting order, equal
+        /// orders as loaded, each hierarchy depth first.</summary>
         internal static List<T> DrawOrder<T>()
         {
             var list = new List<T>();
-            foreach (var root in objects.Where(o => !o.destroyed && o.transform.parent == null).ToArray())
+            foreach (var root in objects.Where(o => !o.destroyed && o.transform.parent == null)
+                .OrderBy(o => o.GetComponent<Canvas>()?.sortingOrder ?? 0).ToArray())
                 Walk(root.transform, t => list.AddRange(t.gameObject.GetComponents<T>()));
             return list;
         }

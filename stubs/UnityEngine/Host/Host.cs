@@ -193,11 +193,11 @@ namespace UnityEngine
             foreach (var g in Engine.SceneComponents().OfType<GUIText>().Where(g => g.isActiveAndEnabled && g.color.a > 0))
                 output.WriteLine("  " + g.name + ": " + g.text);
             var order = Engine.DrawOrder<Behaviour>();
-            // What an opaque image drawn later covers is not seen, whether or not the image takes clicks.
+            // What an opaque image drawn later covers wholly (on the screen) is not seen, whether or not the image takes clicks.
             var covers = order.Select((c, i) => (c, i))
                 .Where(p => p.c is UI.Image im && im.color.a >= 0.99f && Visible(im)).ToList();
             bool Covered(Behaviour b, int i) => b.transform is RectTransform r && covers.Any(p => p.i > i && !p.c.transform.IsChildOf(b.transform)
-                && ((RectTransform)p.c.transform).ScreenRect().Contains(r.ScreenRect().center));
+                && Within(r.ScreenRect(), ((RectTransform)p.c.transform).ScreenRect()));
             for (int i = 0; i < order.Count; i++)
             {
                 var c = order[i];
@@ -220,6 +220,10 @@ namespace UnityEngine
                 output.WriteLine("  (the UI takes no input now)");
             ShowExtra?.Invoke(output);
         }
+
+        static bool Within(Rect r, Rect cover) =>
+            Mathf.Max(r.xMin, 0) >= cover.xMin && Mathf.Max(r.yMin, 0) >= cover.yMin
+            && Mathf.Min(r.xMax, Screen.width) <= cover.xMax && Mathf.Min(r.yMax, Screen.height) <= cover.yMax;
 
         /// <summary>Active, on screen, not scaled to nothing and not faded out by a CanvasGroup.</summary>
         static bool Visible(Behaviour b) => b.isActiveAndEnabled && Shown(b.transform);
