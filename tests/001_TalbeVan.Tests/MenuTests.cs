@@ -27,8 +27,9 @@ public class MenuTests : Play
     Assert.Null(Find("Loading"));
     Assert.True(Find("KPanel").activeInHierarchy);
     Assert.Equal("4500", Text("orbText"));
-    Assert.Contains("orbText: 4500", Shown());
-    Assert.DoesNotContain("LOADING", Shown());
+    string hangar = Shown();
+    Assert.Contains("orbText: 4500", hangar);
+    Assert.DoesNotContain("LOADING", hangar);
     Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));
     Assert.Equal(0, PlayerPrefs.GetInt("Buster_owned", -1));
     Assert.Equal(-1, PlayerPrefs.GetInt("Sniper_level"));
