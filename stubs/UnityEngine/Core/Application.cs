@@ -63,7 +63,6 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void Quit() => Host.quitRequested = true;
     }
 
     public static class PlayerPrefs

@@ -71,7 +71,7 @@ namespace UnityEngine
                         string typeName = tokens[0].Substring(1);
                         Type t = TypeByName(typeName) ?? throw new Exception("no component type " + typeName);
                         Component c = t == typeof(Transform) ? node.go.transform
-                            : node.go.GetComponent(t) is Component existing && (t == typeof(RectTransform) || existing is Transform) ? existing
+                            : node.go.GetComponent(t) is Transform existing ? existing
                             : node.go.AddComponent(t);
                         if (c is MonoBehaviour) FillDefaults(c, 0);
                         var fields = tokens.Skip(1).ToList();

@@ -255,10 +255,8 @@ namespace UnityEngine
                 RunStarts();
                 if (Time.timeScale > 0)
                 {
-                    Time.inFixedStep = true;
                     CallAll("FixedUpdate");
                     Physics.Step(Time.deltaTime);
-                    Time.inFixedStep = false;
                     Coroutines.Resume(Coroutine.Wait.Fixed);
                 }
                 RunStarts();
@@ -272,7 +270,6 @@ namespace UnityEngine
             }
             finally
             {
-                Time.inFixedStep = false;
                 inFrame = false;
             }
         }

@@ -47,7 +47,6 @@ namespace UnityEngine
             Engine.ActivationChanged(this, before);
         }
 
-        public bool CompareTag(string t) => tag == t;
 
         internal void Attach(Component c)
         {
@@ -103,7 +102,7 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
             {
                 T c = t.gameObject.GetComponent<T>();
-                if (c != null && !(c is Object o && IsNull(o))) return c;
+                if (c != null) return c;
             }
             return default;
         }
@@ -143,7 +142,6 @@ namespace UnityEngine
             }
             return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 

@@ -105,7 +105,6 @@ namespace UnityEngine
             var f = fingers[index];
             return new Touch { fingerId = f.id, position = f.position, deltaPosition = f.position - f.last, deltaTime = Time.deltaTime, tapCount = f.taps, phase = f.phase };
         }
-        public static Touch[] touches => Enumerable.Range(0, touchCount).Select(GetTouch).ToArray();
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0;
         public static bool GetButton(string buttonName) => held.Contains(buttonName);

@@ -8,7 +8,6 @@ namespace UnityEngine
     public static class Time
     {
         internal const float FrameSeconds = 1f / 60f;
-        internal static bool inFixedStep;
         static float scale = 1;
 
         public static float time { get; private set; }

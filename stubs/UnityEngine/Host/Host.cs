@@ -95,6 +95,7 @@ namespace UnityEngine
 
         public static void Quit()
         {
+            if (quitRequested) return;
             foreach (var mb in Engine.SceneComponents().OfType<MonoBehaviour>().ToArray())
                 if (mb.awoken) Messages.Call(mb, "OnApplicationQuit");
             PlayerPrefs.Save();

@@ -94,10 +94,9 @@ namespace UnityEngine
             Engine.colliders.Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && c.Live && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
         /// <summary>The nearest points of two convex shapes, by alternating projection.</summary>
-        static float Gap(Collider a, Collider b, out Vector3 pa, out Vector3 pb)
+        static float Gap(Collider a, Collider b)
         {
-            pb = b.Center;
-            pa = a.ClosestPoint(pb);
+            Vector3 pb = b.Center, pa = a.ClosestPoint(pb);
             for (int i = 0; i < 24; i++)
             {
                 pb = b.ClosestPoint(pa);
@@ -138,7 +137,7 @@ namespace UnityEngine
                     if ((colliders[i].center - colliders[j].center).sqrMagnitude > reach * reach) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
                     // A gap of float noise (overlapping shapes that touch at their rims) is touching.
-                    float gap = Gap(a, b, out _, out _);
+                    float gap = Gap(a, b);
                     if (gap > (trigger ? 1e-4f : 0.01f)) continue;
                     if (!trigger) Separate(a, ra, b, rb);
                     // One order for a pair however the sweep sorts it, so a meeting stays one pair.
@@ -148,7 +147,7 @@ namespace UnityEngine
             foreach (var pair in now)
                 if (!touching.Contains(pair)) Notify(pair, true);
             foreach (var pair in touching)
-                if (!now.Contains(pair) && pair.Item1 && pair.Item2 && pair.Item1.Live && pair.Item2.Live) Notify(pair, false);
+                if (!now.Contains(pair) && pair.Item1.Live && pair.Item2.Live) Notify(pair, false);
             touching.Clear();
             touching.UnionWith(now);
         }

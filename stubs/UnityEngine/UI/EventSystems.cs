@@ -68,8 +68,7 @@ namespace UnityEngine.EventSystems
 
     public class EventSystem : UIBehaviour
     {
-        class Press { public PointerEventData data; public GameObject down; }
-        readonly Dictionary<int, Press> presses = new Dictionary<int, Press>();
+        readonly Dictionary<int, PointerEventData> presses = new Dictionary<int, PointerEventData>();
         public int pixelDragThreshold = 10;
 
         public static EventSystem current =>
@@ -91,17 +90,13 @@ namespace UnityEngine.EventSystems
                 Touch t = Input.GetTouch(i);
                 if (t.phase == TouchPhase.Began)
                 {
-                    var data = new PointerEventData { pointerId = t.fingerId, position = t.position, pressPosition = t.position, clickCount = t.tapCount, eligibleForClick = true };
                     var hit = RaycastUI(t.position);
-                    data.pointerEnter = hit;
-                    var down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit, data, (h, d) => h.OnPointerDown(d));
-                    data.pointerPress = down ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
+                    var data = Press(hit, t.position, t.fingerId, t.tapCount);
                     data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(hit);
-                    presses[t.fingerId] = new Press { data = data, down = down };
+                    presses[t.fingerId] = data;
                 }
-                else if (presses.TryGetValue(t.fingerId, out var p))
+                else if (presses.TryGetValue(t.fingerId, out var data))
                 {
-                    var data = p.data;
                     data.delta = t.position - data.position;
                     data.position = t.position;
                     if (data.pointerDrag != null && !data.dragging && (t.position - data.pressPosition).magnitude >= pixelDragThreshold)
@@ -121,6 +116,15 @@ namespace UnityEngine.EventSystems
             }
         }
 
+        /// <summary>A finger down on what is under it: pointer down, and what the press may click.</summary>
+        static PointerEventData Press(GameObject hit, Vector2 at, int id, int clicks)
+        {
+            var data = new PointerEventData { pointerId = id, position = at, pressPosition = at, clickCount = clicks, eligibleForClick = true, pointerEnter = hit };
+            var down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(hit, data, (h, d) => h.OnPointerDown(d));
+            data.pointerPress = down ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(hit);
+            return data;
+        }
+
         static void Release(PointerEventData data, GameObject over)
         {
             ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(data.pointerPress, data, (h, d) => h.OnPointerUp(d));
@@ -137,10 +141,7 @@ namespace UnityEngine.EventSystems
                 return false;
             var rt = go.transform as RectTransform;
             Vector2 at = rt != null ? rt.ScreenRect().center : Vector2.zero;
-            var data = new PointerEventData { position = at, pressPosition = at, clickCount = 1, eligibleForClick = true, pointerEnter = go };
-            var down = ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
-            data.pointerPress = down ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
-            Release(data, go);
+            Release(Press(go, at, 0, 1), go);
             return true;
         }
     }
