@@ -120,7 +120,7 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (loaded.TryGetValue(path, out var o) && o)
-                return type == null || type.IsInstanceOfType(o) ? o : Pick(o as GameObject, type);
+                return type == null ? o : DataFile.Pick(o, type);
             string baseName = Path.Combine(Application.dataRoot, "Resources", path);
             string dir = Path.GetDirectoryName(baseName), file = Path.GetFileName(baseName);
             // Resource paths are not case-sensitive, as in Unity.
@@ -135,11 +135,8 @@ namespace UnityEngine
             if (found.EndsWith(".prefab")) o = DataFile.LoadPrefab(found);
             else o = new TextAsset(File.ReadAllText(found)) { name = file };
             loaded[path] = o;
-            return type == null || type.IsInstanceOfType(o) ? o : Pick(o as GameObject, type);
+            return type == null ? o : DataFile.Pick(o, type);
         }
-
-        static Object Pick(GameObject go, Type type) =>
-            go != null && typeof(Component).IsAssignableFrom(type) ? go.GetComponent(type) : null;
     }
 
     public class TextAsset : Object

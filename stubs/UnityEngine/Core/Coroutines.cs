@@ -88,11 +88,6 @@ namespace UnityEngine
                 if (which(c)) End(c);
         }
 
-        internal static void StopAll(MonoBehaviour owner)
-        {
-            foreach (var c in owner.coroutines.ToArray()) End(c);
-        }
-
         static void End(Coroutine c)
         {
             c.done = true;

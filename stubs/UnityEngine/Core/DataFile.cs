@@ -258,8 +258,7 @@ namespace UnityEngine
             string bare = Unquote(value);
             if (bare.StartsWith("@"))
             {
-                var asset = Resources.Load(bare.Substring(1), type == typeof(Transform) ? typeof(GameObject) : type);
-                return Pick(asset, type);
+                return Resources.Load(bare.Substring(1), type);
             }
             if (bare.StartsWith("/"))
             {
@@ -281,7 +280,7 @@ namespace UnityEngine
             throw new Exception("can't read '" + value + "' as " + type.Name);
         }
 
-        static object Pick(Object o, Type type)
+        internal static Object Pick(Object o, Type type)
         {
             if (o == null || type.IsInstanceOfType(o)) return o;
             if (o is GameObject go && typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);

@@ -42,7 +42,7 @@ namespace UnityEngine
             var list = new List<T>();
             foreach (var root in objects.Where(o => !o.destroyed && o.transform.parent == null)
                 .OrderBy(o => o.GetComponent<Canvas>()?.sortingOrder ?? 0).ToArray())
-                Walk(root.transform, t => list.AddRange(t.gameObject.GetComponents<T>()));
+                list.AddRange(root.GetComponentsInChildren<T>(true));
             return list;
         }
 
@@ -117,7 +117,7 @@ namespace UnityEngine
                     else
                     {
                         if (mb.awoken && mb.isEnabled) Messages.Call(mb, "OnDisable");
-                        Coroutines.StopAll(mb);
+                        Coroutines.Stop(mb, c => true);
                     }
                 }
         }
@@ -192,7 +192,7 @@ namespace UnityEngine
             c.destroyed = true;
             if (c is MonoBehaviour mb)
             {
-                Coroutines.StopAll(mb);
+                Coroutines.Stop(mb, c => true);
                 invokes.RemoveAll(i => i.target == mb);
                 toStart.Remove(mb);
             }

@@ -28,24 +28,6 @@ namespace UnityEngine
         public static int Seed = 1;
         /// <summary>Lines the part adds to what `show` prints.</summary>
         public static Action<TextWriter> ShowExtra;
-        /// <summary>Handlers of the `tap` command, one for each kind of UI the part uses.</summary>
-        internal static readonly List<Func<GameObject, bool>> tapHandlers = new List<Func<GameObject, bool>>();
-
-        static Host()
-        {
-            tapHandlers.Add(EventSystems.EventSystem.Tap);
-            // Other UI (NGUI, old GUI objects) hears a press and a click as messages.
-            tapHandlers.Add(go =>
-            {
-                bool heard = false;
-                foreach (var mb in go.GetComponents<MonoBehaviour>()) heard |= Messages.Has(mb.GetType(), "OnClick");
-                if (!heard) return false;
-                go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-                go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-                go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-                return true;
-            });
-        }
 
         /// <summary>Errors and exceptions logged since the start.</summary>
         public static IReadOnlyList<string> Errors => Debug.errors;
@@ -80,7 +62,7 @@ namespace UnityEngine
 
         public static void Wait(float seconds)
         {
-            int frames = Math.Max(1, (int)Math.Round(seconds / Time.FrameSeconds));
+            int frames = Frames(seconds);
             for (int i = 0; i < frames && !quitRequested; i++) Engine.Frame();
         }
 
@@ -136,6 +118,7 @@ namespace UnityEngine
             }
         }
 
+        static int Frames(float seconds) => Math.Max(1, (int)Math.Round(seconds / Time.FrameSeconds));
         static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
         static int Id(string[] t, int i) => t.Length > i ? int.Parse(t[i]) : 0;
 
@@ -143,7 +126,7 @@ namespace UnityEngine
         {
             if (!Input.Touching(id)) { Input.TouchDown(id, to); Engine.Frame(); return; }
             Vector2 from = Input.TouchPosition(id);
-            int frames = Math.Max(1, (int)Math.Round(seconds / Time.FrameSeconds));
+            int frames = Frames(seconds);
             for (int i = 1; i <= frames; i++)
             {
                 Input.TouchMove(id, Vector2.Lerp(from, to, (float)i / frames));
@@ -176,7 +159,17 @@ namespace UnityEngine
                     go = top;
                 }
             }
-            if (!tapHandlers.Any(h => h(go))) output.WriteLine(name + " takes no taps");
+            if (!EventSystems.EventSystem.Tap(go) && !TapByMessages(go)) output.WriteLine(name + " takes no taps");
+        }
+
+        /// <summary>Other UI (NGUI, old GUI objects) hears a press and a click as messages.</summary>
+        static bool TapByMessages(GameObject go)
+        {
+            if (!go.GetComponents<MonoBehaviour>().Any(mb => Messages.Has(mb.GetType(), "OnClick"))) return false;
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+            return true;
         }
 
         static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;

@@ -162,13 +162,13 @@ namespace UnityEngine
             t = 0; n = Vector3.zero;
             if (Contains(o)) return false;
             // March along the ray by the distance to the shape: exact enough for a convex capsule.
-            float travelled = 0;
+            Segment(out var a, out var b);
+            float r = WorldRadius, travelled = 0;
             for (int i = 0; i < 64 && travelled < 1e5f; i++)
             {
                 Vector3 p = o + d * travelled;
-                Segment(out var a, out var b);
                 Vector3 s = OnSegment(a, b, p);
-                float dist = (p - s).magnitude - WorldRadius;
+                float dist = (p - s).magnitude - r;
                 if (dist < 1e-4f) { t = travelled; n = (p - s).normalized; return true; }
                 travelled += dist;
             }
