@@ -42,10 +42,8 @@ public class BasicGameSingleton<T> : MonoSingleton<T> where T : MonoBehaviour
 
 	public virtual void RemoveListeners () {
 		BasicView basicView = view as BasicView;
-		if (basicView == null)
-			return;
-		foreach (uButton b in basicView.uButtonMap.Values)
-			b.onClickEvent.RemoveListener(OnClickButton);
+		if (basicView != null)
+			basicView.RemoveAlluButtonListener(OnClickButton);
 	}
 
 	protected virtual void OnClickButton (uButton uBtn) {

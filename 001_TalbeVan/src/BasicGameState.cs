@@ -66,12 +66,8 @@ public class BasicGameState : MonoBehaviour, IState
 	/// </summary>
 	public virtual void RemoveListeners () {
 		BasicView basicView = view as BasicView;
-		if (basicView == null)
-			return;
-		foreach (uButton b in basicView.uButtonMap.Values) {
-			b.onClickEvent.RemoveListener(OnClickButton);
-			b.onDownEvent.RemoveListener(OnDownButton);
-		}
+		if (basicView != null)
+			basicView.RemoveAlluButtonListener(OnClickButton, OnDownButton);
 	}
 
 	public virtual void OnClickButton (uButton button) {

@@ -208,6 +208,13 @@ public class BasicView : uMonobehaviour, IView
 			b.onDownEvent.AddListener(del);
 	}
 
+	public void RemoveAlluButtonListener (UnityAction<uButton> click, UnityAction<uButton> down = null) {
+		foreach (uButton b in uButtonMap.Values) {
+			b.onClickEvent.RemoveListener(click);
+			b.onDownEvent.RemoveListener(down);
+		}
+	}
+
 	/// <summary>
 	/// Clears the listeners added in code to every button and slider of the view.
 	/// </summary>

@@ -12,19 +12,6 @@ public class PoolMan : MonoSingleton<PoolMan>
 {
 	const string PREFAB_FOLDER = "Prefabs/Pool/";
 
-	[System.Serializable]
-	public class Preload
-	{
-		public string name;
-		public int count;
-	}
-
-	/// <summary>
-	/// Copies made while the game boots, inactive: they wake only when spawned, so nothing of
-	/// theirs runs before a session exists. Empty unless the scene lists some.
-	/// </summary>
-	public Preload[] preload = new Preload[0];
-
 	// Static, so the pool outlives a scene reload; the reload destroys the copies, and those are
 	// dropped before a spawn looks at the list.
 	private static Dictionary<string, List<GameObject>> _pool = new Dictionary<string, List<GameObject>>();
@@ -34,16 +21,10 @@ public class PoolMan : MonoSingleton<PoolMan>
 	private static HashSet<int> _free = new HashSet<int>();
 
 	/// <summary>
-	/// Finishes once every preload copy exists, one name a frame.
+	/// The pool is ready at once: it makes each copy on its first spawn.
 	/// </summary>
 	public IEnumerator InitializeCoroutine () {
-		foreach (Preload item in preload) {
-			for (int i = Copies(item.name).Count; i < item.count; i++) {
-				if (Create(item.name) == null)
-					break;
-			}
-			yield return null;
-		}
+		yield break;
 	}
 
 	public static GameObject Spawn (string name, Vector3 pos) {
