@@ -18,11 +18,6 @@ public class TweenAlpha : MonoBehaviour
         tween.duration = duration;
         tween.elapsed = 0f;
         tween.enabled = true;
-        if (duration <= 0f)
-        {
-            tween.value = alpha;
-            tween.enabled = false;
-        }
         return tween;
     }
 

@@ -16,7 +16,6 @@ public class AudioSpectrum : MonoBehaviour
 
     void Update()
     {
-        if (Levels.Length != bandCount) Levels = new float[bandCount];
         if (source == null)
         {
             System.Array.Clear(Levels, 0, Levels.Length);

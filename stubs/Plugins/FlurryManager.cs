@@ -1,11 +1,9 @@
-// Stand-in for FlurryManager, the analytics plugin's C# side: records and logs the connection and events, sending nothing.
+// Stand-in for FlurryManager, the analytics plugin's C# side: logs the connection and records and logs the events, sending nothing.
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class FlurryManager
 {
-    /// <summary>The key of the last connection, null before any.</summary>
-    public static string apiKey;
     static List<string> mEvents;
 
     /// <summary>The events logged since the start, in order.</summary>
@@ -20,7 +18,6 @@ public static class FlurryManager
 
     public static void FlurryConnect(string apiKey)
     {
-        FlurryManager.apiKey = apiKey;
         Debug.Log("FlurryManager: connected with key " + apiKey);
     }
 

@@ -3,12 +3,8 @@ using UnityEngine;
 
 public class SocialUnity : MonoBehaviour
 {
-    /// <summary>How many times the leaderboard was asked for.</summary>
-    public int leaderBoardRequests;
-
     public void LoadLeaderBoardUI()
     {
-        leaderBoardRequests++;
         Debug.Log("SocialUnity: not signed in, no leaderboard shown");
     }
 }

@@ -1,15 +1,10 @@
-// Stand-in for Twitter, the social login plugin's C# side: records and logs each login result by request tag.
-using System.Collections.Generic;
+// Stand-in for Twitter, the social login plugin's C# side: logs each login result by request tag.
 using UnityEngine;
 
 public static class Twitter
 {
-    /// <summary>The last result for each request tag: true when it succeeded.</summary>
-    public static Dictionary<string, bool> results = new Dictionary<string, bool>();
-
     public static void Unlock(string requestTag, bool success, string message)
     {
-        results[requestTag] = success;
         Debug.Log("Twitter: " + requestTag + (success ? " succeeded" : " failed") + (string.IsNullOrEmpty(message) ? "" : ": " + message));
     }
 }

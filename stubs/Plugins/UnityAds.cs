@@ -14,9 +14,6 @@ public class UnityAds
         }
     }
 
-    /// <summary>How many times InitAd was called.</summary>
-    public int initCount;
-
     /// <summary>Shows nothing and answers false: no ad was shown.</summary>
     public bool ShowInterstitial()
     {
@@ -26,7 +23,6 @@ public class UnityAds
 
     public void InitAd(bool value)
     {
-        initCount++;
         Debug.Log("UnityAds: InitAd(" + value + ")");
     }
 }

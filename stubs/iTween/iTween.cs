@@ -6,15 +6,14 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInExpo, easeOutExpo, easeInOutExpo, spring }
-    public enum LoopType { none, loop, pingPong }
+    public enum EaseType { easeInExpo, easeOutExpo }
+    public enum LoopType { none, pingPong }
 
     enum Kind { Value, Move, Scale }
 
     Kind kind;
     Hashtable args;
     float time = 1f;
-    float delay;
     float elapsed;
     EaseType easeType = EaseType.easeOutExpo;
     LoopType loopType = LoopType.none;
@@ -81,7 +80,6 @@ public class iTween : MonoBehaviour
         tween.kind = kind;
         tween.args = table;
         if (table.ContainsKey("time")) tween.time = ToFloat(table["time"]);
-        if (table.ContainsKey("delay")) tween.delay = ToFloat(table["delay"]);
         if (table.ContainsKey("easetype")) tween.easeType = ToEnum(table["easetype"], EaseType.easeOutExpo);
         if (table.ContainsKey("looptype")) tween.loopType = ToEnum(table["looptype"], LoopType.none);
         if (table.ContainsKey("islocal")) tween.isLocal = Convert.ToBoolean(table["islocal"], CultureInfo.InvariantCulture);
@@ -92,16 +90,10 @@ public class iTween : MonoBehaviour
                 tween.toValue = table.ContainsKey("to") ? ToFloat(table["to"]) : 0f;
                 break;
             case Kind.Move:
-                object position = table["position"];
-                Transform toTransform = position as Transform;
-                tween.toVector = toTransform != null ? (tween.isLocal ? toTransform.localPosition : toTransform.position)
-                    : position is Vector3 p ? p : target.transform.localPosition;
+                tween.toVector = (Vector3)table["position"];
                 break;
             case Kind.Scale:
-                object scale = table["scale"];
-                Transform scaleTransform = scale as Transform;
-                tween.toVector = scaleTransform != null ? scaleTransform.localScale
-                    : scale is Vector3 s ? s : target.transform.localScale;
+                tween.toVector = (Vector3)table["scale"];
                 break;
         }
     }
@@ -121,15 +113,7 @@ public class iTween : MonoBehaviour
     void Update()
     {
         if (stopped || args == null) return;
-        if (!begun)
-        {
-            if (delay > 0f)
-            {
-                delay -= Time.deltaTime;
-                if (delay > 0f) return;
-            }
-            Begin();
-        }
+        if (!begun) Begin();
 
         elapsed += Time.deltaTime;
         float percent = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
@@ -138,9 +122,6 @@ public class iTween : MonoBehaviour
 
         switch (loopType)
         {
-            case LoopType.loop:
-                elapsed = time > 0f ? elapsed - time : 0f;
-                break;
             case LoopType.pingPong:
                 elapsed = time > 0f ? elapsed - time : 0f;
                 reverse = !reverse;
@@ -151,7 +132,7 @@ public class iTween : MonoBehaviour
         }
     }
 
-    /// <summary>Takes the starting value from the object when the tween (after its delay) begins.</summary>
+    /// <summary>Takes the starting value from the object when the tween begins.</summary>
     void Begin()
     {
         begun = true;
@@ -166,8 +147,7 @@ public class iTween : MonoBehaviour
             case Kind.Value:
                 string message = args["onupdate"] as string;
                 if (string.IsNullOrEmpty(message)) return;
-                GameObject receiver = Receiver("onupdatetarget");
-                if (receiver) receiver.SendMessage(message, fromValue + (toValue - fromValue) * t, SendMessageOptions.DontRequireReceiver);
+                gameObject.SendMessage(message, fromValue + (toValue - fromValue) * t, SendMessageOptions.DontRequireReceiver);
                 break;
             case Kind.Move:
                 Vector3 position = Vector3.LerpUnclamped(fromVector, toVector, t);
@@ -212,24 +192,10 @@ public class iTween : MonoBehaviour
     {
         switch (easeType)
         {
-            case EaseType.easeInQuad:
-                return t * t;
-            case EaseType.easeOutQuad:
-                return t * (2f - t);
-            case EaseType.easeInOutQuad:
-                return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
             case EaseType.easeInExpo:
                 return t <= 0f ? 0f : Mathf.Pow(2f, 10f * (t - 1f));
-            case EaseType.easeOutExpo:
-                return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
-            case EaseType.easeInOutExpo:
-                if (t <= 0f || t >= 1f) return t;
-                return t < 0.5f ? Mathf.Pow(2f, 20f * t - 10f) / 2f : 1f - Mathf.Pow(2f, 10f - 20f * t) / 2f;
-            case EaseType.spring:
-                // Overshoots and settles: a damped wave that is exactly 0 at the start and 1 at the end.
-                return 1f - Mathf.Cos(t * Mathf.PI * 2.5f) * Mathf.Exp(-5f * t) * (1f - t);
             default:
-                return t;
+                return t >= 1f ? 1f : 1f - Mathf.Pow(2f, -10f * t);
         }
     }
 }
