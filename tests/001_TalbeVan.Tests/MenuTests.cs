@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,7 +9,7 @@ public class MenuTests : Play
   [Fact]
   public void BootShowsATipAddsTheGameSceneAndFadesOntoTheHangar()
   {
-    Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
+    FreshPrefs();
     Host.Start(AppContext.BaseDirectory, log, "Loading", "Game");
     Assert.StartsWith("TIP:", Text("tipsText"));
     Do("wait 0.02");

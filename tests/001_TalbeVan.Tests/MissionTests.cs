@@ -112,10 +112,9 @@ public class MissionTests : Play
   /// <summary>Flies the player into the nearest enemy with the movement pad.</summary>
   static void Ram()
   {
-    var target = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive)
-      .OrderBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
+    var target = Target(e => 0);
     if (target == null) { Do("release", "wait 0.5"); return; }
-    Vector3 local = player.transform.InverseTransformDirection(target.transform.position - player.transform.position);
+    Vector3 local = Local(target);
     Vector2 to = new Vector2(local.x, local.z).normalized * 90;
     Do("touch 200 200", $"drag {200 + to.x} {200 + to.y} 0.5");
   }

@@ -66,9 +66,7 @@ public class ModeTests : Play
     for (int i = 0; i < 1200 && States == "InGameState"; i++)
     {
       player.currentDurability = 1;
-      var enemy = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive)
-        .OrderBy(e => (e.transform.position - player.transform.position).sqrMagnitude).FirstOrDefault();
-      Vector3 local = enemy == null ? Vector3.forward : player.transform.InverseTransformDirection(enemy.transform.position - player.transform.position);
+      Vector3 local = Local(Target(e => 0));
       Vector2 to = new Vector2(local.x, local.z).normalized * 90;
       Do("touch 200 200", $"drag {200 + to.x} {200 + to.y} 0.5");
     }

@@ -14,14 +14,20 @@ public abstract class Play : IDisposable
 {
   protected readonly StringWriter log = new StringWriter();
 
-  /// <summary>Saved progress to begin with, then the boot, until the loading screen is gone.</summary>
-  protected void Boot(params (string key, int value)[] prefs)
+  /// <summary>A PlayerPrefs folder of its own, holding only that saved progress.</summary>
+  protected static void FreshPrefs(params (string key, int value)[] prefs)
   {
     Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
     PlayerPrefs.DeleteAll();
     foreach (var (key, value) in prefs)
       PlayerPrefs.SetInt(key, value);
     PlayerPrefs.Save();
+  }
+
+  /// <summary>Saved progress to begin with, then the boot, until the loading screen is gone.</summary>
+  protected void Boot(params (string key, int value)[] prefs)
+  {
+    FreshPrefs(prefs);
     JavaBridges.PurchasesSucceed = false;
     Host.Seed = 1;
     Host.Start(AppContext.BaseDirectory, log, "Loading", "Game");
@@ -39,16 +45,29 @@ public abstract class Play : IDisposable
   /// the nearest), flying to it with the movement pad while it is far.</summary>
   protected static void AimAt(Func<BasicEnemy, float> priority)
   {
-    Transform player = Player.instance.transform;
-    var target = UnityEngine.Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive).OrderBy(priority)
-      .ThenBy(e => (e.transform.position - player.position).sqrMagnitude).FirstOrDefault();
-    Vector3 local = target == null ? Vector3.forward : player.InverseTransformDirection(target.transform.position - player.position);
+    var target = Target(priority);
+    Vector3 local = Local(target);
     Vector2 aim = new Vector2(local.x, local.z).normalized * 80;
     if (target != null && local.magnitude > 15)
       Do("touch 200 200", $"drag {200 + aim.x} {200 + aim.y} 0.1");
     else
       Do("release");
     Do($"drag {1000 + aim.x} {200 + aim.y} 0.25 1");
+  }
+
+  /// <summary>The active enemy of the lowest priority, then the nearest; null when there is none.</summary>
+  protected static BasicEnemy Target(Func<BasicEnemy, float> priority)
+  {
+    Transform player = Player.instance.transform;
+    return UnityEngine.Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive).OrderBy(priority)
+      .ThenBy(e => (e.transform.position - player.position).sqrMagnitude).FirstOrDefault();
+  }
+
+  /// <summary>The way to the target as the player sees it, straight ahead when there is none.</summary>
+  protected static Vector3 Local(BasicEnemy target)
+  {
+    Transform player = Player.instance.transform;
+    return target == null ? Vector3.forward : player.InverseTransformDirection(target.transform.position - player.position);
   }
 
   protected static void Do(params string[] commands)

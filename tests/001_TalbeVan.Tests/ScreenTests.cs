@@ -1,6 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -13,9 +11,7 @@ public class ScreenTests : Play
   /// as its data would.</summary>
   void BootMainMenu()
   {
-    Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid()));
-    PlayerPrefs.DeleteAll();
-    PlayerPrefs.Save();
+    FreshPrefs();
     Host.Load(AppContext.BaseDirectory, log, "Loading", "Game");
     var game = UnityEngine.Object.FindObjectOfType<Game>();
     game.defaultGameState = GameStateType.MAIN_MENU;
@@ -101,8 +97,7 @@ public class ScreenTests : Play
   [Fact]
   public void GameOverShowsTheScoresKeepsTheRunsOrbsAndItsButtonsReturnOrOpenTheArmory()
   {
-    Boot(("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2));
-    Do("tap btnThermophylae", "wait 3");
+    Launch("btnThermophylae");
     PlayerData.instance.tempCash += 40;
     ScoreManager.instance.baseScore = 120;
     UnityEngine.Object.FindObjectOfType<Game>().ChangeState(GameStateType.GAME_OVER);
@@ -126,8 +121,7 @@ public class ScreenTests : Play
   [Fact]
   public void MissionFailedDestroysThePlanetKeepsTheOrbsAndGoesHome()
   {
-    Boot(("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2));
-    Do("tap btnThermophylae", "wait 3");
+    Launch("btnThermophylae");
     PlayerData.instance.tempCash += 30;
     UnityEngine.Object.FindObjectOfType<Game>().ChangeState(GameStateType.MISSION_FAILED);
     Do("wait 1");
