@@ -373,10 +373,11 @@ public class Core : MonoBehaviour
         if (Physics.Raycast(CameraObj.transform.position, CameraObj.transform.forward, out hit, 100))
             ObjectHitByRay = hit.transform.gameObject;
             
-    // A new object is hidden only once the previous one has finished fading (HideExecution false).
+    // A new object is hidden only once the previous one has faded back in and been restored
+    // (HideExecution false, ObjectToHide released).
     if (ObjectHitByRay != ObjectToHide)
     {
-     if (ObjectHitByRay.tag == "CanHide" && !HideExecution)
+     if (ObjectHitByRay.tag == "CanHide" && !HideExecution && !ObjectToHide)
      {
       ObjectToHide = ObjectHitByRay;
       // The original shader and colour are saved so the object can be restored once it fades back

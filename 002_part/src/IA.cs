@@ -56,6 +56,9 @@ public class IA : MonoBehaviour
 
   if (Core.PlayerObj)
   {
+   if (live <= 0)
+    Destroy(gameObject);
+   
    Vector3 distVector = Core.PlayerObj.transform.position - transform.position;
    
    if (distVector.magnitude < DetectDistance) { // distance less than vision
@@ -106,9 +109,6 @@ public class IA : MonoBehaviour
           if (AIAnimObj.animation)
              AIAnimObj.animation.CrossFade(IdleAnimName);
    }
-   
-   if (live <= 0)
-    Destroy(gameObject);
    
    // Enemies left farther than distanceAutodestruct from the player are removed.
    if (distVector.magnitude > distanceAutodestruct)

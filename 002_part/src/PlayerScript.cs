@@ -92,7 +92,7 @@ public class PlayerScript : MonoBehaviour
     }
     else if (Core.inputPosition.magnitude > 0)
     {
-     PlayerGeometrie.rotation = Quaternion.LookRotation(forward, PlayerGeometrie.up);
+     PlayerGeometrie.rotation = Quaternion.LookRotation(forward != Vector3.zero ? forward : transform.forward, PlayerGeometrie.up);
      PlayerGeometrie.transform.localEulerAngles = new Vector3(0,PlayerGeometrie.transform.localEulerAngles.y,0);
     }
    

@@ -78,6 +78,11 @@ public class TouchPadTests : Play
     Assert.Equal(0, core.LookPadGUI.color.a);
     Assert.Equal(fired, bullets);
     Near(at, player.position, 0.01f);
+
+    // The move pad held to the side turns the character on the spot, facing where it heads.
+    Do("touch 200 200", "drag 300 200 0.5");
+    Assert.True(Vector3.Angle(Vector3.forward, player.forward) > 30);
+    Assert.True(Vector3.Angle(player.forward, geometry.forward) < 5);
   }
 
   [Fact]

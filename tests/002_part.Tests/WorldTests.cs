@@ -19,6 +19,20 @@ public class WorldTests : Play
   }
 
   [Fact]
+  public void TheViewMovingStraightFromTheFadedPillarOntoAWallGivesThePillarBackThenFadesTheWall()
+  {
+    var wall = Object.Instantiate(GameObject.Find("Pillar"));
+    wall.transform.position = new Vector3(5.75f, 2.5f, -4);
+    wall.transform.localScale = new Vector3(6.67f, 1, 1);
+    wall.renderer.material = new Material(Shader.Find("Diffuse"));
+    Do("wait 0.6", "button mouse0 down", "key Horizontal 1", "wait 1");
+    Assert.Equal(1, pillar.color.a);
+    Assert.Equal("Diffuse", pillar.shader.name);
+    Assert.True(wall.renderer.material.color.a <= 0.2f);
+    Assert.Equal(core.TransparentShader, wall.renderer.material.shader);
+  }
+
+  [Fact]
   public void EnemyThatSeesThePlayerChasesAndStopsWithinShootDistanceOtherIdles()
   {
     var chaser = GameObject.Find("Enemy1").GetComponent<IA>();
