@@ -42,6 +42,11 @@ public class BasicEnemy : MonoBehaviour
 	public static float ENEMY_HP_multiplier = 1;
 	public static float ENEMY_SPEED_multiplier = 1;
 
+	// The prefab's own hp and speeds, which the multipliers scale on every enable.
+	protected int m_baseHp;
+	protected float m_baseMinSpeed;
+	protected float m_baseMaxSpeed;
+
 	private void Awake()
 	{
 		OnAwakeOverride();
@@ -59,6 +64,9 @@ public class BasicEnemy : MonoBehaviour
 		m_model = transform.FindChild(m_modelPath).transform;
 		player = Player.instance;
 		isBoss = false;
+		m_baseHp = maxHp;
+		m_baseMinSpeed = minSpeed;
+		m_baseMaxSpeed = maxSpeed;
 
 		DisableRequiredComponents();
 	}
@@ -66,7 +74,7 @@ public class BasicEnemy : MonoBehaviour
 	public virtual void OnEnableOverride()
 	{
 		// maxHp uses ENEMY_HP_multiplier
-		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
+		maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
 
 		m_currentHp = maxHp;
 

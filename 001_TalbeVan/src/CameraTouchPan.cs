@@ -19,10 +19,9 @@ public class CameraTouchPan : MonoBehaviour
 			recognizer.minimumNumberOfTouches = 1;
 		recognizer.gestureRecognizedEvent += (r) =>
 		{
-			// A new gesture starting within the 0.2 s grace stops the pending end; StopCoroutine
-			// is given a new enumerator here, though.
+			// A new gesture starting within the 0.2 s grace stops the pending end.
 			if (!gestureEnded)
-				StopCoroutine(GestureEnded());
+				StopCoroutine("GestureEnded");
 		};
 		recognizer.gestureMovedEvent += (r) =>
 		{
@@ -33,7 +32,7 @@ public class CameraTouchPan : MonoBehaviour
 		recognizer.gestureCompleteEvent += (r) =>
 		{
 			if (!gestureEnded)
-				StartCoroutine(GestureEnded());
+				StartCoroutine("GestureEnded");
 		};
 
 		TouchInput.AddActionSimulator (recognizer);	

@@ -102,7 +102,7 @@ public class EnemyGhost : BasicEnemy
 
         _spawnTimer += Time.deltaTime;
 
-        if (_spawnTimer > _spawnRan && _spawnCount < _spawnLimit)
+        if (_spawnTimer > _spawnRan && _spawnCount <= _spawnLimit)
         {
             ReadySpawn();
         }
@@ -173,7 +173,7 @@ public class EnemyGhost : BasicEnemy
     {
         // base.Death already reduces the active-enemy count and may call canSpawn, so this
         // override does both a second time.
-        base.Death();
+        base.Death(destroyedByBomb);
         isActive = false;
         MonoSingleton<Game>.instance.GetComponent<InGameState>().igv.BossHpBar.gameObject.SetActive(false);
 

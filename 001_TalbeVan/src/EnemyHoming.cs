@@ -12,11 +12,9 @@ public class EnemyHoming : BasicEnemy
 
     public override void OnEnableOverride()
     {
-        // Together with the base class, hp is multiplied twice per enable, so a multiplier of 2
-        // gives 4 times maxHp.
-        maxHp = (int)(maxHp * ENEMY_HP_multiplier);
-        maxSpeed = maxSpeed * ENEMY_SPEED_multiplier;
-        minSpeed = minSpeed * ENEMY_SPEED_multiplier;
+        maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
+        maxSpeed = m_baseMaxSpeed * ENEMY_SPEED_multiplier;
+        minSpeed = m_baseMinSpeed * ENEMY_SPEED_multiplier;
 
         // Integer Random.Range gives 1 or 2.
         _smoothTurn = Random.Range(1, 3);

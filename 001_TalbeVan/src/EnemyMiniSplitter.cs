@@ -14,13 +14,12 @@ public class EnemyMiniSplitter : BasicEnemy
 	{
 		m_beamParticleName = string.Empty;
 		
-		// Scales the serialized fields in place, so the result depends on their values when this
-		// runs; a pooled object enabled again would scale them again.
-		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
-		// The speed cap is drawn between the old minimum and maximum, then scaled; the starting
-		// speed is drawn against that new cap.
-		maxSpeed = UnityEngine.Random.Range(minSpeed, maxSpeed) * ENEMY_SPEED_multiplier;
-		minSpeed = UnityEngine.Random.Range(minSpeed, maxSpeed);
+		// Scales the prefab's own values, so a pooled object enabled again starts from them too.
+		maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
+		// The speed cap is drawn between the prefab's minimum and maximum, then scaled; the
+		// starting speed is drawn against that new cap.
+		maxSpeed = UnityEngine.Random.Range(m_baseMinSpeed, m_baseMaxSpeed) * ENEMY_SPEED_multiplier;
+		minSpeed = UnityEngine.Random.Range(m_baseMinSpeed, maxSpeed);
 		_smoothTurn = UnityEngine.Random.Range (.5f, 3f);
 		_randTurn = UnityEngine.Random.Range (-_smoothTurn, _smoothTurn);
 

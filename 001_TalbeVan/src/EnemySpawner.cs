@@ -217,8 +217,8 @@ public class EnemySpawner : MonoBehaviour
 		{
 			Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 6, spawnSet1.points[i].up) * (spawnSet1.points[i].right * spawnSet1.points.Count);
 
-			GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, spawnSet1.points[i].position, new Quaternion());
-			en.transform.LookAt(i * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
+			GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
+			en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			yield return new WaitForSeconds(1.5f);
 		}
 
@@ -228,7 +228,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 3; j++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 3, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 3);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 3, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 3);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -241,7 +241,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -305,7 +305,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 2; j++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 2f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 2f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -331,7 +331,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 4; j++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -358,7 +358,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 4; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -389,7 +389,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(1.5f);
@@ -401,7 +401,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -421,7 +421,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 4; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 4, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -432,7 +432,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -450,7 +450,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 6; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 6, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.2f);
@@ -468,7 +468,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 3; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 3, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 3, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -495,7 +495,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 2; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -530,7 +530,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 2; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 2, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 10f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -595,7 +595,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 10, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 10, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
 				en.transform.LookAt(2 * pos - spawnSet1.points[i].position + spawnSet1.points[i].right, spawnSet1.points[i].up);
 			}
@@ -613,7 +613,7 @@ public class EnemySpawner : MonoBehaviour
 		for (int j = 0; j < 6; j ++)
 		{
 			Vector3 pos = spawnSet1.points[2].position + Quaternion.AngleAxis(360 * j / 6, spawnSet1.points[2].up) * (spawnSet1.points[2].right * 5f);
-			GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[4].rotation);
+			GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[2].rotation);
 		}
 		
 		yield return new WaitForSeconds(10);
@@ -631,7 +631,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			Vector3 pos = spawnSet1.points[3].position + Quaternion.AngleAxis(360 * i / 6, spawnSet1.points[3].up) * (spawnSet1.points[3].right * 15f);
 			GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
-			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(new Vector3(0, 0, Random.Range(-180, 180))));		
+			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(Quaternion.Euler(0, Random.Range(-180, 180), 0) * Vector3.forward));		
 		}
 		
 		for (int i = 0; i < 10; ++i)
@@ -664,7 +664,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			Vector3 pos = spawnSet1.points[0].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[0].up) * (spawnSet1.points[0].right * 5f);
 			GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
-			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(new Vector3(0, 0, rot)));		
+			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(Quaternion.Euler(0, rot, 0) * Vector3.forward));		
 		}
 		
 		rot = Random.Range(-180, 180);
@@ -673,7 +673,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			Vector3 pos = spawnSet1.points[0].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[0].up) * (spawnSet1.points[0].right * 5f);
 			GameObject en = PoolMan.Spawn(ENEMY_STRAIGHT, pos, new Quaternion());
-			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(new Vector3(0, 0, rot)));		
+			en.transform.rotation = Quaternion.LookRotation(en.transform.TransformDirection(Quaternion.Euler(0, rot, 0) * Vector3.forward));		
 		}
 		
 		yield return new WaitForSeconds(5);
@@ -690,7 +690,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -729,7 +729,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -743,7 +743,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 15f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 15f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -777,7 +777,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);
@@ -820,7 +820,7 @@ public class EnemySpawner : MonoBehaviour
 		{
 			for (int j = 0; j < 5; j ++)
 			{
-				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * i / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
+				Vector3 pos = spawnSet1.points[i].position + Quaternion.AngleAxis(360 * j / 5, spawnSet1.points[i].up) * (spawnSet1.points[i].right * 5f);
 				GameObject en = PoolMan.Spawn(ENEMY_TURRET, pos, spawnSet1.points[i].rotation);
 			}
 			yield return new WaitForSeconds(0.5f);

@@ -14,13 +14,14 @@ public class EnemySpinner : BasicEnemy
 	
 	public override void OnEnableOverride ()
 	{
-		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
-		maxSpeed = maxSpeed * ENEMY_SPEED_multiplier;
-		minSpeed = minSpeed * ENEMY_SPEED_multiplier;
+		maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
+		maxSpeed = m_baseMaxSpeed * ENEMY_SPEED_multiplier;
+		minSpeed = m_baseMinSpeed * ENEMY_SPEED_multiplier;
 		// Spin and speed factors reach their caps by repeated multiplying: 2 is the spin cap, and
 		// each step grows by 1%.
 		_spinner = 2;
 		_recoverSpeed = 1.01f;
+		_smoothTurn = UnityEngine.Random.Range (.1f, 2f);
 		
 		col = GetComponent<SphereCollider> ();
 		
@@ -47,8 +48,7 @@ public class EnemySpinner : BasicEnemy
 		if(minSpeed <= maxSpeed)
 			minSpeed *= _recoverSpeed;
 		
-		// _smoothTurn is never given a value here, so it stays 0 and this Slerp keeps the current
-		// rotation.
+		// Turn rate per object comes from _smoothTurn, drawn between 0.1 and 2.
 		transform.rotation = Quaternion.Slerp(transform.rotation, targetrot, Time.deltaTime * _smoothTurn);
 		// Spins only the model child around this enemy's own up axis, by _spinner degrees per
 		// physics step.

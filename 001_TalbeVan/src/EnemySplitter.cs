@@ -11,9 +11,9 @@ public class EnemySplitter : BasicEnemy
 	
 	public override void OnEnableOverride ()
 	{
-		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
-		maxSpeed = maxSpeed * ENEMY_SPEED_multiplier;
-		minSpeed = minSpeed * ENEMY_SPEED_multiplier;
+		maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
+		maxSpeed = m_baseMaxSpeed * ENEMY_SPEED_multiplier;
+		minSpeed = m_baseMinSpeed * ENEMY_SPEED_multiplier;
 		_smoothTurn = UnityEngine.Random.Range (.1f, 2f);
 		_randTurn = UnityEngine.Random.Range (-_smoothTurn, _smoothTurn);
 		
@@ -68,7 +68,6 @@ public class EnemySplitter : BasicEnemy
 				minSpeed *= 1.1f;
 		}
 		transform.rotation = Quaternion.Slerp(transform.rotation, targetrot, Time.deltaTime * _smoothTurn);
-		// Moves at maxSpeed, so the changes to minSpeed above do not alter movement.
-		m_sphereMovement.Move(Vector3.forward * maxSpeed * Time.deltaTime);
+		m_sphereMovement.Move(Vector3.forward * minSpeed * Time.deltaTime);
 	}
 }

@@ -15,12 +15,12 @@ public class EnemyStraight : BasicEnemy
 	private void Update ()
 	{
 
-		// speed ramps up but is not used for movement, which always runs at maxSpeed.
+		// speed ramps up toward maxSpeed by minSpeed per second.
 		if(speed < maxSpeed)
 			speed += minSpeed * Time.deltaTime;
 
 		if(isActive)
-			m_sphereMovement.Move(Vector3.forward * maxSpeed * Time.deltaTime);
+			m_sphereMovement.Move(Vector3.forward * speed * Time.deltaTime);
 
 	}
 }

@@ -5,6 +5,7 @@ public class EnemyTurret : BasicEnemy {
 	
 	Renderer shadow;
 	int diminish = 1;
+	bool isDraining;
 
 	public override void OnEnableOverride ()
 	{
@@ -24,9 +25,10 @@ public class EnemyTurret : BasicEnemy {
 
 	public override void Death (bool destroyedByBomb = false)
 	{
-		// Takes back its drain share even when DiminishWorld never added it, for instance outside
-		// invasion mode.
-		GameModeManager.instance.diminishPower -= diminish;
+		// Takes back its drain share only when DiminishWorld added it.
+		if (isDraining)
+			GameModeManager.instance.diminishPower -= diminish;
+		isDraining = false;
 
 		base.Death (false);
 	}
@@ -34,6 +36,7 @@ public class EnemyTurret : BasicEnemy {
 	IEnumerator DiminishWorld(){
 		yield return new WaitForSeconds(2);
 		GameModeManager.instance.diminishPower += diminish;
+		isDraining = true;
 
 		StartCoroutine (DrainEffects ());
 	}

@@ -11,9 +11,9 @@ public class EnemyZigzag : BasicEnemy
 	
 	public override void OnEnableOverride ()
 	{
-		maxHp = (int)(maxHp * ENEMY_HP_multiplier);
-		maxSpeed = maxSpeed * ENEMY_SPEED_multiplier;
-		minSpeed = minSpeed * ENEMY_SPEED_multiplier;
+		maxHp = (int)(m_baseHp * ENEMY_HP_multiplier);
+		maxSpeed = m_baseMaxSpeed * ENEMY_SPEED_multiplier;
+		minSpeed = m_baseMinSpeed * ENEMY_SPEED_multiplier;
 
 		// _curve steps by 0.1 and flips sign on reaching ±_curveRange, so it swings about -1 to 1
 		// over about 20 steps each way.

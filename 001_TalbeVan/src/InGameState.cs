@@ -138,9 +138,9 @@ public class InGameState : BasicGameState
 
         ship = PoolMan.Spawn(player.model_child, player.transform.position, new Quaternion());
 
-        if (player.m_model.childCount < 1) {
+        if (player.m_model.childCount > 0) {
             foreach (Transform t in player.m_model) {
-                Destroy(t);
+                Destroy(t.gameObject);
             }
         }
 

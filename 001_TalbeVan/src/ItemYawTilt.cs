@@ -36,8 +36,8 @@ public class ItemYawTilt : MonoBehaviour
 	void OnDisable ()
 	{
 		mTrans.localRotation = Quaternion.identity;
-		// Sets the world position back from a vector built from the local X.
-		mTrans.position = mPosition;
+		// Sets the local position back from a vector built from the local X.
+		mTrans.localPosition = mPosition;
 
 		if (mat)
 			_SetAlpha(mat, 1);

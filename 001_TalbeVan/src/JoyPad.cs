@@ -162,7 +162,7 @@ public class JoyPad : uMonobehaviour {
 
 		Sprite stickSprite = Resources.Load<Sprite>(stickImagePath);
 		if (stickSprite != null) {
-			Image img = imageMap["imgStick"];
+			Image img = imageMap["imgStick" + stickOffsetName];
 			if (img == null) {
 				img = gameObject.AddComponent<Image>();
 			}

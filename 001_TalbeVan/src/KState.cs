@@ -228,14 +228,15 @@ public class KState : BasicGameState
 
 	private void OnYes(uButton btn)
 	{
-		// The cost is taken before the world starts. If PlayCurrentWorld then refuses because the
-		// selected ship is not owned, the orbs are still gone.
+		// The cost is taken before the world starts, and only when the ship last viewed is owned,
+		// as PlayCurrentWorld starts nothing otherwise.
 		switch(infiniteWorldName)
 		{
 			case "GILGAMESH":
 				if(pdata.cash >= 200)
 				{
-					pdata.cash -= 200;
+					if(pdata.shipTypes[lastShipSelected].isOwned)
+						pdata.cash -= 200;
 					PlayCurrentWorld(infiniteWorldName);
 				}
 				else
@@ -245,7 +246,8 @@ public class KState : BasicGameState
 			case "LELANTOS":
 			if(pdata.cash >= 400)
 			{
-				pdata.cash -= 400;
+				if(pdata.shipTypes[lastShipSelected].isOwned)
+					pdata.cash -= 400;
 				PlayCurrentWorld(infiniteWorldName);
 			}
 			else

@@ -40,6 +40,7 @@ public class KView : BasicView
 	private Text[] weaponText = new Text[6];
 	private Text[] highscoreText = new Text[5];
 	private uImageShimmer[] uimageShimmer = new uImageShimmer[6];
+	private bool worldsActive = true;
 
 	#region Class Functions
 
@@ -122,7 +123,7 @@ public class KView : BasicView
 			worldNameEffect[count] = GetChild(planetPath + path + "/worldNameText").GetComponent<TypeWriterEffect>();
 		}
 
-		// All worlds are enabled one second after setup, even if KState has disabled them in the
+		// All worlds are enabled one second after setup, unless KState has disabled them in the
 		// meantime for an unowned ship.
 		StartCoroutine(delayedActiveWorld());
 	}
@@ -131,7 +132,7 @@ public class KView : BasicView
 	{
 		yield return new WaitForSeconds(1.0f);
 
-		SetActiveWorlds(true);
+		SetActiveWorlds(worldsActive);
 	}
 
 	public void UpdateWeaponTexts(string val)
@@ -262,6 +263,7 @@ public class KView : BasicView
 
 	public void SetActiveWorlds(bool status)
 	{
+		worldsActive = status;
 		for (int count = 0; count < worldNameEffect.Length; count++) 
 		{
 			SetActiveWorlds(count, status);

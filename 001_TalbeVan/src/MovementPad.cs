@@ -188,7 +188,7 @@ public class MovementPad : MonoBehaviour {
 	}
 
 	public void SetTextAlpha(float val) {
-		var color = dpad1.color;
+		var color = dpad1_text.color;
 		color.a = val;
 		dpad1_text.color = color;
 	}

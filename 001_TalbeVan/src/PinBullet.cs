@@ -50,6 +50,7 @@ public class PinBullet : Bullet
     private void OnDisable()
     {
         m_sphereCollider.enabled = false;
+        _hitCol.enabled = false;
         model.gameObject.SetActive(false);
         canMove = false;
         trail.time = 0;
@@ -188,9 +189,7 @@ public class PinBullet : Bullet
                 if (cloth && cloth.isActive)
                 {
                     cloth.m_currentHp -= damage;
-                    // Death here needs hp strictly below 0; an enemy left at exactly 0 stays alive
-                    // until another hit lands.
-                    if (cloth.m_currentHp < 0)
+                    if (cloth.m_currentHp <= 0)
                     {
                         cloth.Death();
                     }

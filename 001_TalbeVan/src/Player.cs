@@ -123,7 +123,7 @@ public class Player : MonoBehaviour{
         currentShip = PlayerData.instance.getShip(core.activeShip);
 		_shipName = currentShip.name;
 		_aimSpeed = currentShip.aimspeed;
-		m_speed = currentShip.speed;
+		m_speed = _speed = currentShip.speed;
 		_durability = currentShip.durability;
 		_acceleration = currentShip.acceleration;
 		_boostCD = currentShip.boostCD;

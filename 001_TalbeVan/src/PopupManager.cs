@@ -61,9 +61,8 @@ public class PopupManager : BasicGameSingleton<PopupManager>
     public PopupWindow[] popupWindows;
 
     /// <summary>
-    /// Tracks the callbacks added for the current popup so HideCoroutine can remove them.
-    /// Dictionary.Add throws if the same button key is registered twice before a hide clears the
-    /// map.
+    /// Tracks the callbacks added for the current popup so HideCoroutine can remove them as the
+    /// hide begins.
     /// </summary>
     private Dictionary<string, UnityAction<uButton>> _delReferenceMap = new Dictionary<string, UnityAction<uButton>>();
 
@@ -177,6 +176,8 @@ public class PopupManager : BasicGameSingleton<PopupManager>
     /// </summary>
     private void Show(string title, string message, float duration, PopupType type, string audioName = "beep 21")
     {
+        // A hide still under way would close this popup when it ends.
+        StopCoroutine("HideCoroutine");
         pv.ShowImage("imgActivity", false);
 
         var popupWindow = popupWindows[(int)type];
@@ -242,14 +243,21 @@ public class PopupManager : BasicGameSingleton<PopupManager>
 
     public void ShowNetworkError()
     {
-        // Also stops any pending HideCoroutine, so its listener cleanup and deactivation never
-        // run.
+        // Also stops any pending HideCoroutine, so its deactivation never runs.
         StopAllCoroutines();
 
     }
 
     IEnumerator HideCoroutine(float duration = 0.25f)
     {
+        // Callbacks come off only here, so a popup that is not hidden keeps its listeners
+        // attached; they come off at once, so a popup shown while this one shrinks keeps its own.
+        foreach (var kv in _delReferenceMap)
+        {
+            pv.RemoveuButtonListener(kv.Key, kv.Value);
+        }
+        _delReferenceMap.Clear();
+
         if (duration > 0)
             iTween.ScaleTo(pv.pContainer, Vector3.zero, duration);
         else
@@ -260,14 +268,6 @@ public class PopupManager : BasicGameSingleton<PopupManager>
         // through to the end.
         yield return new WaitForSeconds(duration);
         yield return new WaitForEndOfFrame();
-
-        // Callbacks come off only here, so a popup that is not hidden keeps its listeners
-        // attached.
-        foreach (var kv in _delReferenceMap)
-        {
-            pv.RemoveuButtonListener(kv.Key, kv.Value);
-        }
-        _delReferenceMap.Clear();
 
         gameObject.SetActive(false);
     }

@@ -143,7 +143,8 @@ public class SettingsState : BasicGameState
             return;
         }
 
-        // Unlike the other two, this leaves the sound and reset windows active.
+        sv.resetWindow.gameObject.SetActive(false);
+        sv.soundsWindow.gameObject.SetActive(false);
         sv.creditWindow.gameObject.SetActive(true);
 
         if (_currentTweenPanel != (TweenPanel)(-1)){

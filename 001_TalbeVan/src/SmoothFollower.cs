@@ -39,7 +39,7 @@ public class SmoothFollower {
         // Capped at 1 so the blend never overshoots, e.g. 0.02 / 0.1 gives 0.2.
         float dt = Mathf.Min(1, deltaTime / this.smoothingTime);
         this.velocity = this.velocity * (1 - dt) + (this.targetPosition + v * this.prediction - this.position) * dt;
-        this.position = this.position + this.velocity * Time.deltaTime;
+        this.position = this.position + this.velocity * deltaTime;
      
         return this.position;
     }

@@ -113,7 +113,7 @@ public class SphereMovement : MonoBehaviour
 		if (Physics.Raycast(transform.position, -selfTransform.up, out hit, Mathf.Infinity, groundMask))
 		{
 			// Since we hit, lets set the new height
-			selfTransform.position = hit.point + (-selfTransform.up * height);
+			selfTransform.position = hit.point + (selfTransform.up * height);
 			
 			// We set the normal of our position on the tangent plane
 			upVector = hit.normal;

@@ -25,11 +25,9 @@ public class StageSelectState : BasicGameState
         (view as StageSelectView).onClickmordor += OnClickMordor;
     }
 
-    /// <summary>
-    /// Nothing is detached here, so the view's onClickmordor still holds this state after OnEnd.
-    /// </summary>
     private void RemoveGUIListerners()
     {
+        (view as StageSelectView).onClickmordor -= OnClickMordor;
     }
 
     private void OnClickMordor()

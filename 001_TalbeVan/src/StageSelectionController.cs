@@ -6,6 +6,10 @@ public class StageSelectionController : MonoBehaviour {
 	Animator animator;
 	static private Dictionary<string ,int> gh;
 
+	void Awake(){
+		animator = GetComponent<Animator>();
+	}
+
 	/// <summary>
 	/// Only these four names set a bool, always to true; any other string does nothing.
 	/// </summary>

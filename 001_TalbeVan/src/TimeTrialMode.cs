@@ -20,9 +20,9 @@ public class TimeTrialMode : GameModeManager {
     {
         base.OnStart();
 
-        initializeMode();
-
         timerText = MonoSingleton<Game>.instance.GetComponent<InGameState>().igv.timerText;        
+
+        initializeMode();
     }
 
     public override void OnUpdate()

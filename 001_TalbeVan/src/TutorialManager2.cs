@@ -96,7 +96,7 @@ public class TutorialManager2 : BasicGameSingleton<TutorialManager2>
         _tv = GetComponent<TutorialView2>();
         // Uses a TutorialView2 on this object when there is one. Otherwise it creates one, and
         // view is set before base.Init runs.
-        view = _tv ?? (_tv = TutorialView2.Create());
+        view = _tv != null ? _tv : (_tv = TutorialView2.Create());
         base.Init();
     }
 
@@ -330,11 +330,14 @@ public class TutorialManager2 : BasicGameSingleton<TutorialManager2>
         if (IsDelegateAvailable(NorteFen.TutorialUnitType.Powerups))
             return -1;
 
+        bool wasFinished = IsTutorialActionProgressFinished(NorteFen.TutorialActionType.Boost);
         var action = OnActionUpdate(NorteFen.TutorialActionType.Boost, 1);
         if (action.isFinished)
         {
-            // Show is run again so that UpdateTutorial swaps the boost hint for the bomb hint.
-            Invoke("Show", tutorialActionFinishDelay);
+            // Show is run again, once, so that UpdateTutorial swaps the boost hint for the bomb
+            // hint.
+            if (!wasFinished)
+                Invoke("Show", tutorialActionFinishDelay);
             return 0;
         }
 

@@ -40,14 +40,14 @@ public class WaveGenerator : MonoBehaviour
 		
 		for (int i=0; i<verts.Length; i++)
 		{
-			// Noise coordinates come from the current, already displaced positions.
-			float myX = originalX + verts[i].x * scale;
-			float myY = originalX + verts[i].y * scale;
+			// Noise coordinates come from the original positions.
+			float myX = originalX + origVerts[i].x * scale;
+			float myY = originalX + origVerts[i].y * scale;
 
 			float noise = Mathf.PerlinNoise(myX, myY);
 			// PerlinNoise is roughly 0–1, so with heightFactor 2 a noise of 0.5 moves the vertex 1
-			// unit along its current normal.
-			verts[i] = origVerts[i] + normals[i] * noise * heightFactor;
+			// unit along its original normal.
+			verts[i] = origVerts[i] + origNormals[i] * noise * heightFactor;
 		}
 
 		cMesh.vertices = verts;

@@ -68,7 +68,8 @@ public class ArmoryAndBarTests : Play
   public void AnUnpaidOrbPurchaseEndsInTransactionFailed()
   {
     Boot();
-    Do("tap btnGem", "wait 0.5");
+    // Asked again while the first offer still shrinks away, the offer stays open.
+    Do("tap btnGem", "wait 0.5", "tap btnNo", "tap btnGem", "wait 0.5");
     Assert.StartsWith("i N  A P P  / B U Y  1 0 0 0 0   O R B S", Popup);
     Do("tap btnYes", "wait 2");
     Assert.Equal("E R R O R / T R A N S A C T I O N   F A I L E D", Popup);

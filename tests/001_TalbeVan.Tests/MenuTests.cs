@@ -104,6 +104,16 @@ public class MenuTests : Play
   }
 
   [Fact]
+  public void APaidWorldConfirmedWhileAnUnownedShipIsViewedStartsNothingAndKeepsTheOrbs()
+  {
+    Boot(("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2));
+    Do("tap btnGilgamesh", "wait 0.5", "touch 1100 210", "drag 700 210 0.3", "release", "wait 0.5", "tap btnYes", "wait 1");
+    Assert.Equal("KState", States);
+    Assert.Equal(4500, PlayerPrefs.GetInt("pcash"));
+    Assert.Equal("4500", Text("orbText"));
+  }
+
+  [Fact]
   public void TooFewOrbsRefuseAPaidWorld()
   {
     Boot(("ControlsTutorialIndex", 2), ("PowerupsTutorialIndex", 2), ("pcash", 300));

@@ -18,6 +18,7 @@ public class MissionTests : Play
     Assert.NotNull(Find("HAZOR"));
     Assert.Equal(53, player.transform.position.magnitude, 0);
     Assert.NotNull(player.m_model.Find("BusterModel"));
+    Assert.Equal(1, player.m_model.childCount);
     Assert.Equal("Blaster", player.m_weaponSystem.name);
     Assert.Equal("L  I  F  E", Text("modeText"));
     Assert.Equal("3", Text("counter"));
@@ -26,6 +27,11 @@ public class MissionTests : Play
     Assert.Equal(1, PlayerPrefs.GetInt("gamePlayed"));
     Do("wait 3");
     Assert.Equal("", Text("counter"));
+
+    // The Buster flies at its own speed of 10, not at the 30 the Player prefab starts with.
+    Vector3 start = player.transform.position;
+    Do("touch 200 200", "drag 200 320 1", "wait 1");
+    Assert.InRange((player.transform.position - start).magnitude, 15, 40);
   }
 
   [Fact]
@@ -87,7 +93,12 @@ public class MissionTests : Play
         Do("release 1", "touch 1000 200 1", "release 1", "touch 1000 200 1");
         bombedAt = Time.time;
       }
-      AimAt(e => e.isBoss ? 0 : 1);
+      // A spinner left alone circles the ship out of the guns' reach, so it is rammed.
+      var active = Object.FindObjectsOfType<BasicEnemy>().Where(e => e.isActive).ToList();
+      if (active.Count == 1 && active[0].name == "SPINNER")
+        Ram();
+      else
+        AimAt(e => e.isBoss ? 0 : 1);
       foreach (var e in Object.FindObjectsOfType<BasicEnemy>())
       {
         kinds.Add(e.name);
@@ -220,6 +231,42 @@ public class MissionTests : Play
     Assert.True(ScoreManager.instance.baseScore > 0);
     Assert.Equal(ScoreManager.instance.baseScore.ToString(), ScoreManager.instance.scoreText.text);
     Assert.True(raised > 0);
+  }
+
+  [Fact]
+  public void AMineWhoseTargetIsKilledElsewhereStopsAndSparesTheEnemiesThatPassIt()
+  {
+    Launch("btnThermophylae", ("Mine_level", 0), ("last_weapon", 3));
+    player.godMode = true;
+    var passer = PoolMan.Spawn("TURRET", player.transform.position - player.transform.forward * 30).GetComponent<BasicEnemy>();
+    Do("wait 3", "touch 1000 200 1", "wait 0.05", "release 1");
+    var mine = Object.FindObjectOfType<PinBullet>();
+    var target = PoolMan.Spawn("TURRET", mine.transform.position + mine.transform.forward * 14).GetComponent<BasicEnemy>();
+    for (int i = 0; i < 200 && mine.m_target == null; i++) Do("wait 0.0167");
+    Assert.Same(target, mine.m_target);
+    target.Death();
+    Do("wait 0.1");
+    passer.transform.position = mine.transform.position;
+    Do("wait 0.1");
+    Assert.True(passer.isActive);
+    Assert.Equal(passer.maxHp, passer.m_currentHp);
+    Assert.Null(Find("PinExplosion"));
+  }
+
+  [Fact]
+  public void TheSpinnerTurnsTowardTheShipAndTheBossIsBackToFullSpeedAfterItsLastMinionWave()
+  {
+    Launch("btnThermophylae");
+    player.godMode = true;
+    var spinner = PoolMan.Spawn("SPINNER", player.transform.position + player.transform.right * 25, player.transform.rotation).GetComponent<BasicEnemy>();
+    Do("wait 3.5");
+    Assert.True(Vector3.Angle(spinner.transform.forward, player.transform.position - spinner.transform.position) < 45);
+
+    // The boss slows while it sends each of its ten minion waves, far from the ship.
+    var boss = PoolMan.Spawn("GHOST", -player.transform.position).GetComponent<BasicEnemy>();
+    Do("wait 150");
+    Assert.Equal(boss.maxHp, boss.m_currentHp);
+    Assert.Equal(boss.maxSpeed, boss.minSpeed);
   }
 
   [Fact]

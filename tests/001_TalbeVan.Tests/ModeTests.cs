@@ -61,6 +61,15 @@ public class ModeTests : Play
     Assert.Equal("InGameState", States);
     Assert.True(ScoreManager.instance.killCounter > 10);
 
+    // A pooled enemy comes back as tough and as fast as it first came, however often it is reused.
+    var homing = PoolMan.Spawn("HOMING", player.transform.position + player.transform.forward * 30).GetComponent<BasicEnemy>();
+    int hp = homing.maxHp;
+    float speed = homing.maxSpeed;
+    homing.Death();
+    Assert.Same(homing, PoolMan.Spawn("HOMING", player.transform.position + player.transform.forward * 30).GetComponent<BasicEnemy>());
+    Assert.Equal(hp, homing.maxHp);
+    Assert.Equal(speed, homing.maxSpeed);
+
     player.godMode = false;
     Do("release 1");
     for (int i = 0; i < 1200 && States == "InGameState"; i++)

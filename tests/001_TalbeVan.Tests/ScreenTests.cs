@@ -90,6 +90,13 @@ public class ScreenTests : Play
 
     Do("tap btn_credits", "wait 1");
     Assert.Equal("THANK YOU FOR PLAYING", Text("credits"));
+    Assert.Null(Find("resetWindow"));
+    Do("tap btn_sound", "wait 1");
+    Assert.NotNull(Find("soundsWindow"));
+    Assert.Null(Find("creditWindow"));
+    Do("tap btn_credits", "wait 1", "tap btn_sound", "wait 1");
+    Assert.NotNull(Find("soundsWindow"));
+    Assert.Null(Find("creditWindow"));
     Do("tap btn_return", "wait 1");
     Assert.Equal("MainMenuState", States);
   }

@@ -295,7 +295,7 @@ public class TutorialManager : BasicGameSingleton<TutorialManager> {
       CallTutorialUnitStartedDelegate((currentTutorialUnitType == TutorialUnitType.Explain ? tutorialUnitsKey : string.Empty) + currentTutorialUnitType.ToString());
     }
     TLine tl = currentTLine;
-    Debug.LogWarning(currentTutorialUnit.type + " " + currentTLine.currentTextIndex);
+    Debug.LogWarning(currentTutorialUnit.type + " " + (tl != null ? tl.currentTextIndex : -1));
     if(tl != null){
       string textStr = tl.NextText();
       SetLines(textStr, tl.announcerType);
