@@ -37,7 +37,7 @@ public class TutorialManager : BasicGameSingleton<TutorialManager> {
 
   /// <summary>
   /// Saved per mode as "&lt;key&gt;TutorialIndex". A missing entry reads as 0, so a new player
-  /// starts at the first unit.
+  /// starts at the first unit, apart from the main tutorial, which Init starts at 5.
   /// </summary>
   public int tUnitsIndex{
     set{
@@ -61,7 +61,8 @@ public class TutorialManager : BasicGameSingleton<TutorialManager> {
   }
 
   public override void Init() {
-    PlayerPrefs.SetInt("mainTutorialIndex",  5);
+    if(!PlayerPrefs.HasKey("mainTutorialIndex"))
+      PlayerPrefs.SetInt("mainTutorialIndex",  5);
 
     _tv = GetComponent<TutorialView>();
     view = _tv;
