@@ -95,19 +95,17 @@ public class Core : MonoBehaviour
     // registers.
     deadZone = PadSize/deadZoneRatio;
     
-    float size = PadSize;
-    
     Rect inset = MoveButtonGUI.pixelInset;
-    inset.width = inset.height = size;
+    inset.width = inset.height = PadSize;
     MoveButtonGUI.pixelInset = inset;
     inset = MovePadGUI.pixelInset;
-    inset.width = inset.height = size;
+    inset.width = inset.height = PadSize;
     MovePadGUI.pixelInset = inset;
     inset = LookButtonGUI.pixelInset;
-    inset.width = inset.height = size;
+    inset.width = inset.height = PadSize;
     LookButtonGUI.pixelInset = inset;
     inset = LookPadGUI.pixelInset;
-    inset.width = inset.height = size;
+    inset.width = inset.height = PadSize;
     LookPadGUI.pixelInset = inset;
     
     // All pad graphics start hidden (alpha 0) and only appear while a finger holds them.
@@ -277,12 +275,11 @@ public class Core : MonoBehaviour
           MovePadDown = false;
           MovePadTouchId = -1;
           
-          float hiddenAlpha = 0;
           color = MoveButtonGUI.color;
-          color.a = hiddenAlpha;
+          color.a = 0;
           MoveButtonGUI.color = color;
           color = MovePadGUI.color;
-          color.a = hiddenAlpha;
+          color.a = 0;
           MovePadGUI.color = color;
         }
         if(LookPadDown && LookPadTouchId == touch.fingerId) {
@@ -292,12 +289,11 @@ public class Core : MonoBehaviour
           LookPadDown = false;
           LookPadTouchId = -1;
           
-          float hiddenAlpha = 0;
           color = LookButtonGUI.color;
-          color.a = hiddenAlpha;
+          color.a = 0;
           LookButtonGUI.color = color;
           color = LookPadGUI.color;
-          color.a = hiddenAlpha;
+          color.a = 0;
           LookPadGUI.color = color;
         }
       }
@@ -323,20 +319,18 @@ public class Core : MonoBehaviour
      LookPadDown = MovePadDown = false;
      MovePadTouchId = LookPadTouchId = -1;
      
-     float lookAlpha = 0;
      color = LookButtonGUI.color;
-     color.a = lookAlpha;
+     color.a = 0;
      LookButtonGUI.color = color;
      color = LookPadGUI.color;
-     color.a = lookAlpha;
+     color.a = 0;
      LookPadGUI.color = color;
      
-     float moveAlpha = 0;
      color = MoveButtonGUI.color;
-     color.a = moveAlpha;
+     color.a = 0;
      MoveButtonGUI.color = color;
      color = MovePadGUI.color;
-     color.a = moveAlpha;
+     color.a = 0;
      MovePadGUI.color = color;
     }
   }
@@ -401,7 +395,7 @@ public class Core : MonoBehaviour
     else if (!HideExecution && transparency < 1)
     {
      transparency += (2 * Time.deltaTime);
-     Color col1 = ObjectToHide.renderer.material.color; col1.a = transparency; ObjectToHide.renderer.material.color = col1;
+     Color col = ObjectToHide.renderer.material.color; col.a = transparency; ObjectToHide.renderer.material.color = col;
     }
     else if (!HideExecution && transparency >= 1 && ObjectToHide)
     {

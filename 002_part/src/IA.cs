@@ -86,8 +86,8 @@ public class IA : MonoBehaviour
            if ((LastPlayerPosition - transform.position).magnitude > ShootDistance)
            {
             // Subtracting the backward vector moves the enemy forward along its own facing.
-            Vector3 forward = transform.TransformDirection(new Vector3(0, 0, -1));
-            transform.position -= forward * SpeedMove * Time.deltaTime;
+            Vector3 backward = transform.TransformDirection(Vector3.back);
+            transform.position -= backward * SpeedMove * Time.deltaTime;
             Quaternion targetRotation = Quaternion.LookRotation(LastPlayerPosition - transform.position,transform.up);
             transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * SpeedRotation);
             // Gravity is applied along the enemy's own down direction and scaled by mass, so it

@@ -59,7 +59,7 @@ public class PlayerScript : MonoBehaviour
   }
 
   public void Move () {
-   Vector3 forward = default(Vector3);
+   Vector3 forward = Vector3.zero;
    if (Core.inputPosition.magnitude > 0)
    {
     // With no fire held, sideways input turns the player (tank style); while firing, it strafes
