@@ -185,14 +185,14 @@ public class BasicEnemy : MonoBehaviour
             //Set spawn Location
             Vector3 spawnLoc = transform.position + ((transform.right * Random.Range(-5, 5)) + (transform.forward * Random.Range(-5, 5)));
 
-            // One roll with num from 1 to 99: under 50 drops 1 to 4 orbs, under 5 a bomb, under 3
+            // One roll from 1 to 99: under 50 drops 1 to 4 orbs, under 5 a bomb, under 3
             // a life.
-            int num = Random.Range(1, 100);
+            int roll = Random.Range(1, 100);
             //Spawn Orb
-            if (num < orbChance)
+            if (roll < orbChance)
             {
-                int random = Random.Range(1, 5);
-                for (int k = 0; k < random; k++)
+                int orbCount = Random.Range(1, 5);
+                for (int k = 0; k < orbCount; k++)
                 {
                     GameObject orb = PoolMan.Spawn("Points", transform.position + ((transform.right * Random.Range(-7, 8)) + (transform.forward * Random.Range(-7, 8))));
                     orb.transform.LookAt(transform, transform.up);
@@ -200,13 +200,13 @@ public class BasicEnemy : MonoBehaviour
             }
 
             //Spawn Life
-            if (num < lifeChance)
+            if (roll < lifeChance)
             {
                 PoolMan.Spawn("Life", transform.position + ((transform.right * Random.Range(-5, 5)) + (transform.forward * Random.Range(-5, 5))));
             }
 
             //Spawn Bomb
-            if (num < bombChance)
+            if (roll < bombChance)
             {
                 PoolMan.Spawn("Bomb", transform.position + ((transform.right * Random.Range(-5, 5)) + (transform.forward * Random.Range(-5, 5))));
             }

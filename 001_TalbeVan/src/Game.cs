@@ -116,7 +116,7 @@ public class Game : MonoSingleton<Game> {
         MonoSingleton<Game>.instance.UI2D.transform.FindChild("TransitionSplash").GetComponent<UISprite>().color = new Color(255, 255, 255);
         TweenAlpha.Begin(MonoSingleton<Game>.instance.UI2D.transform.FindChild("TransitionSplash").gameObject, 1f, 0);
     }
-    public static void FadeOutTransitionSplash3() {
+    public static void FadeOutTransitionSplash3D() {
         MonoSingleton<Game>.instance.UI3D.transform.FindChild("TransitionSplash").GetComponent<UISprite>().color = new Color(255, 255, 255);
         TweenAlpha.Begin(MonoSingleton<Game>.instance.UI3D.transform.FindChild("TransitionSplash").gameObject, 1f, 0);
     }

@@ -43,11 +43,11 @@ public class HomingBullet : Bullet
         colliders = null;
         model.gameObject.SetActive(true);
         canMove = true;
-        poolSmooth = 0;
-        // poolSmooth starts at 0 and grows by 3 per second, so the turn blend is Time.deltaTime *
-        // poolSmooth; after 1 second, at 60 fps, that is about 0.05 of the remaining angle per
+        turnRate = 0;
+        // turnRate starts at 0 and grows by 3 per second, so the turn blend is Time.deltaTime *
+        // turnRate; after 1 second, at 60 fps, that is about 0.05 of the remaining angle per
         // frame.
-        poolMultiplier = 3;
+        turnRateGrowth = 3;
     }
 
     private void OnDisable()
@@ -60,14 +60,14 @@ public class HomingBullet : Bullet
         speed = 50;
         m_target = null;
         canMove = false;
-        poolSmooth = 0;
+        turnRate = 0;
         for (int i = 0; i < trail.Length; i++)
         {
             trail[i].time = 0;
         }
     }
 
-    private float poolSmooth, poolMultiplier;
+    private float turnRate, turnRateGrowth;
 
     #region Movement
     private void Update()
@@ -107,9 +107,9 @@ public class HomingBullet : Bullet
         _damage = Player.instance.m_weaponSystem.damage;
         if (m_target != null && m_target.isActive)
         {
-            poolSmooth += Time.deltaTime * poolMultiplier;
+            turnRate += Time.deltaTime * turnRateGrowth;
             Quaternion lookRot = Quaternion.LookRotation(m_target.transform.position - _self.position, _self.up);
-            _self.rotation = Quaternion.Slerp(_self.rotation, lookRot, Time.deltaTime * poolSmooth);
+            _self.rotation = Quaternion.Slerp(_self.rotation, lookRot, Time.deltaTime * turnRate);
         }
         //DeathCheck
         else if (!m_target.isActive)

@@ -6,11 +6,11 @@ using Utilities.UI;
 /// </summary>
 public class PauseView : BasicView 
 {
-    private const string SOCIAL_PANEL = "Prefabs/NewGUI/PausePanel";
+    private const string PAUSE_PANEL = "Prefabs/NewGUI/PausePanel";
 
     public static PauseView Create()
     {
-		return BasicView.Create<PauseView>(SOCIAL_PANEL, MonoSingleton<Game>.instance.UI2D);
+		return BasicView.Create<PauseView>(PAUSE_PANEL, MonoSingleton<Game>.instance.UI2D);
     }
 
     public override void Show (bool animated, params System.Action[] dels)

@@ -185,13 +185,13 @@ public class PinBullet : Bullet
         {
             for (int i = 0; i < hitcolliders.Length; i++)
             {
-                BasicEnemy cloth = hitcolliders[i].GetComponent<BasicEnemy>();
-                if (cloth && cloth.isActive)
+                BasicEnemy enemy = hitcolliders[i].GetComponent<BasicEnemy>();
+                if (enemy && enemy.isActive)
                 {
-                    cloth.m_currentHp -= damage;
-                    if (cloth.m_currentHp <= 0)
+                    enemy.m_currentHp -= damage;
+                    if (enemy.m_currentHp <= 0)
                     {
-                        cloth.Death();
+                        enemy.Death();
                     }
                 }
             }

@@ -268,26 +268,26 @@ public class Player : MonoBehaviour{
 			mousePos = (Vector2)(Input.mousePosition - centerScreen);
 		}
 		
-		Vector2 MousePos = mousePos.normalized;
-		float modifier2 = _speed * 0.025f;
+		Vector2 mouseDir = mousePos.normalized;
+		float moveModifier = _speed * 0.025f;
 
 		// Near the centre the speed scales with distance from it; e.g. with _speed 30, a cursor 30
 		// px from centre moves at half of 0.75.
 		if(mousePos.magnitude < _speed * 2){
-			modifier2 *= (mousePos.magnitude/(_speed*2));
+			moveModifier *= (mousePos.magnitude/(_speed*2));
 		}
 		// For 0.2 s after a boost ends the full factor of 1 still applies.
 		if(!(boostTimer > boostDuration + 0.2f)){
-			modifier2 = 1f;
+			moveModifier = 1f;
 		}
 		//Movement
-		Move(MousePos.x * modifier2, MousePos.y * modifier2);
-		Turn(MousePos.x * modifier2, MousePos.y * modifier2);
+		Move(mouseDir.x * moveModifier, mouseDir.y * moveModifier);
+		Turn(mouseDir.x * moveModifier, mouseDir.y * moveModifier);
 		
 		
 		//Firing
 		if ( Input.GetButton ( "Fire1" ) ) {
-			TurnWeaponSystem(MousePos.x, MousePos.y);
+			TurnWeaponSystem(mouseDir.x, mouseDir.y);
 			if (TutorialManager2.instance.gameObject.activeSelf)
             {
                 TutorialManager2.instance.OnShootingUpdate();
@@ -498,7 +498,7 @@ public class Player : MonoBehaviour{
 
     public void OnBoostFinished()
     {
-        float newFillValue = tutorialManager.OnBoostUpdate();
+        tutorialManager.OnBoostUpdate();
     }
 
 	public void Bomb()
@@ -539,7 +539,7 @@ public class Player : MonoBehaviour{
 
     private void OnBombCooldownFinished()
     {
-        float i = tutorialManager.OnBombUpdate();
+        tutorialManager.OnBombUpdate();
     }
 
 	/// <summary>
@@ -576,7 +576,7 @@ public class Player : MonoBehaviour{
 	}
 	
 	public bool isShooting{
-		get{ return (m_rotationPad.isPressedrp && canMove && !isHit) ? true : false ; }
+		get{ return m_rotationPad.isPressedrp && canMove && !isHit; }
 	}
 	
 	public void PlayEscapeShip(){

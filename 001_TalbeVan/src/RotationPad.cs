@@ -153,13 +153,13 @@ public class RotationPad : MonoBehaviour {
 		{
 			diffVector = diffVector.normalized * 54f;	
 		}
-		Vector3 dirVector = diffVector + _center;
+		Vector3 knobPos = diffVector + _center;
 		
-		dpad2.transform.position = Camera.main.ScreenToViewportPoint(dirVector);
+		dpad2.transform.position = Camera.main.ScreenToViewportPoint(knobPos);
 		
 		// Normalises the offset to a length of at most 1; for example a 27 px drag gives a
 		// magnitude of 0.5.
-		Vector3 dir = new Vector3((dirVector.x - _center.x) / 54f,(dirVector.y - _center.y) / 54f,0f);
+		Vector3 dir = new Vector3((knobPos.x - _center.x) / 54f,(knobPos.y - _center.y) / 54f,0f);
 		
 		// Offsets under 0.1 (about 5 px) keep the previous direction, so the ship does not snap as
 		// the finger rests near the centre.
@@ -173,7 +173,7 @@ public class RotationPad : MonoBehaviour {
 	float lastTap = 0;
 	float tapTime = 0;
 	
-	Vector2 lastTouchPosition = default(Vector2);
+	Vector2 lastTouchPosition = Vector2.zero;
 	public float maxDelta = 0.05f;
 	
 	
@@ -203,9 +203,9 @@ public class RotationPad : MonoBehaviour {
 		
 		pressed = true;
 		
-		Vector3 temp = Camera.main.ScreenToViewportPoint(touch.position);
-		dpad2.transform.position = temp;
-		dpad1.transform.position = temp;
+		Vector3 pos = Camera.main.ScreenToViewportPoint(touch.position);
+		dpad2.transform.position = pos;
+		dpad1.transform.position = pos;
 		// Re-derives the pixel centre from the viewport position so it stays in step with where
 		// dpad1 was placed.
 		_center = Camera.main.ViewportToScreenPoint(dpad1.transform.position);
@@ -216,32 +216,32 @@ public class RotationPad : MonoBehaviour {
 	void OnMovedEvent (TouchTI touch)
 	{
 		// Speed is in pixels per second; for example 10 px in one frame at 60 fps gives 600.
-		float tempSpeed = (touch.deltaPosition.magnitude / Time.deltaTime);
+		float swipeSpeed = (touch.deltaPosition.magnitude / Time.deltaTime);
 		
 		// A swipe counts as a boost only when it is both fast (over 500 px/s) and moves more than
 		// 50 px upward in one frame; otherwise the touch steers.
-		if(tempSpeed > 500 && touch.deltaPosition.y > 50)
+		if(swipeSpeed > 500 && touch.deltaPosition.y > 50)
 		{
-			float temp = tutorialManager.OnBoostUpdate();
+			float progress = tutorialManager.OnBoostUpdate();
 			Player.instance.Boost();
 			// The tutorial manager returns -1 when no tutorial step is running, and the hint text
 			// is left untouched in that case.
-			if(temp != -1)
+			if(progress != -1)
 			{
-				SetTextAlpha(1 - temp);
+				SetTextAlpha(1 - progress);
 			}
 			
 		}
 		else
 		{
 			CalculateMoveDirection(touch);
-			float temp = tutorialManager.OnShootingUpdate();
-			if(temp != -1)
+			float progress = tutorialManager.OnShootingUpdate();
+			if(progress != -1)
 			{
-				SetTextAlpha(1 - temp);
+				SetTextAlpha(1 - progress);
 				// Pulses the text size between 1x and 3x the original size as the tutorial
 				// progress value rises.
-				SetTextSize(((temp * 10) % 2 + 1) * originalTextSize);
+				SetTextSize(((progress * 10) % 2 + 1) * originalTextSize);
 			}
 		}
 		
@@ -256,11 +256,11 @@ public class RotationPad : MonoBehaviour {
 	public void SetText(string valStr)
 	{
 		// A null or empty string hides the hint text; any other text shows it at full opacity.
-		bool val = !string.IsNullOrEmpty(valStr);
-		rpad1_text.gameObject.SetActive(val);
+		bool visible = !string.IsNullOrEmpty(valStr);
+		rpad1_text.gameObject.SetActive(visible);
 		rpad1_text.text = valStr;
 		
-		if(val)
+		if(visible)
 		{
 			SetTextAlpha(1.0f);
 		}
@@ -268,9 +268,9 @@ public class RotationPad : MonoBehaviour {
 	
 	public void SetTextAlpha(float val)
 	{
-		Color temp = rpad1_text.color;
-		temp.a = val;
-        rpad1_text.color = temp;
+		Color color = rpad1_text.color;
+		color.a = val;
+        rpad1_text.color = color;
 	}
 		
 	public void SetTextSize(float val)

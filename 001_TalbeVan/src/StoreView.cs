@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class StoreView : BasicView 
 {
-    private const string SETTINGS_PANEL = "Prefabs/GUI/StorePanel";
+    private const string STORE_PANEL = "Prefabs/GUI/StorePanel";
 
     /// <summary>
     /// Child paths inside the prefab; renaming a prefab child breaks GetChild in Awake.
@@ -37,7 +37,7 @@ public class StoreView : BasicView
 	/// </summary>
 	public static StoreView Create()
     {
-        return Create<StoreView>(SETTINGS_PANEL);
+        return Create<StoreView>(STORE_PANEL);
     }
 
     public override void Show(bool animated = true, params Action[] dels)

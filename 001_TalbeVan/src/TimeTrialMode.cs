@@ -154,11 +154,11 @@ public class TimeTrialMode : GameModeManager {
         for (int i = 0; i < w.Length; i++)
         {
             
-            int aNumber;
+            int temp;
             int newP = Random.Range(0, w.Length);
-            aNumber = w[i];
+            temp = w[i];
             w[i] = w[newP];
-            w[newP] = aNumber;
+            w[newP] = temp;
         }
     }
 }

@@ -131,19 +131,19 @@ public class TutorialManager2 : BasicGameSingleton<TutorialManager2>
                 CallTutorialUnitActionStartedDelegate(NorteFen.TutorialUnitType.Powerups.ToString());
 
                 #region BOMB
-                var TutorialActionValueTemp = default(NorteFen.TutorialAction);
+                var powerupTA = default(NorteFen.TutorialAction);
                 // Shows the boost hint until boost is finished, then the bomb hint. When both are
                 // finished no text is set, but the scale tween still starts.
-                if (!(TutorialActionValueTemp = tutorialUnitValue.tutorialActionMap[NorteFen.TutorialActionType.Boost.ToString()]).isFinished)
+                if (!(powerupTA = tutorialUnitValue.tutorialActionMap[NorteFen.TutorialActionType.Boost.ToString()]).isFinished)
                 {
                     core.rotationPad2.SetTextAlpha(1);
-                    core.rotationPad2.SetText(TutorialActionValueTemp.line.ToUpper());
+                    core.rotationPad2.SetText(powerupTA.line.ToUpper());
                 }
                 else
-                if(!(TutorialActionValueTemp = tutorialUnitValue.tutorialActionMap[NorteFen.TutorialActionType.Bomb.ToString()]).isFinished)
+                if(!(powerupTA = tutorialUnitValue.tutorialActionMap[NorteFen.TutorialActionType.Bomb.ToString()]).isFinished)
                 {
                     core.rotationPad2.SetTextAlpha(1);
-                    core.rotationPad2.SetText(TutorialActionValueTemp.line.ToUpper());
+                    core.rotationPad2.SetText(powerupTA.line.ToUpper());
                 }
                 #endregion
 

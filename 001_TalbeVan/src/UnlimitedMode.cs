@@ -98,11 +98,11 @@ public class UnlimitedMode : GameModeManager {
         for (int i = 0; i < w.Length; i++)
         {
             
-            int aNumber;
+            int temp;
             int newP = Random.Range(0, w.Length);
-            aNumber = w[i];
+            temp = w[i];
             w[i] = w[newP];
-            w[newP] = aNumber;
+            w[newP] = temp;
         }
         
     }

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class UpgradeView : BasicView
 {
-	private const string SOCIAL_PANEL = "Prefabs/NewGUI/ArmoryPanel"; 
+	private const string ARMORY_PANEL = "Prefabs/NewGUI/ArmoryPanel";
 	public delegate void Delegate();
 	public delegate void WeaponDelegate(int place);
 	public Delegate onClickReturn;
@@ -28,7 +28,7 @@ public class UpgradeView : BasicView
 
 	public static UpgradeView Create()
 	{
-		return Create<UpgradeView> (SOCIAL_PANEL,MonoSingleton <Game>.instance.UI2D);
+		return Create<UpgradeView> (ARMORY_PANEL,MonoSingleton <Game>.instance.UI2D);
 	}
 	
 	public override void Show(bool animated,params System.Action[] dels)

@@ -6,7 +6,7 @@ public class WaveGenerator : MonoBehaviour
 	public float scale = 2f;
 	public float heightFactor = 2f; //zoffset
 	
-	private float originalX;
+	private float noiseOffset;
 	private Renderer cRenderer;
 	private Mesh cMesh;
 	private Vector3[] origVerts;
@@ -15,7 +15,7 @@ public class WaveGenerator : MonoBehaviour
 	void Start () 
 	{
 		// A random start offsets the noise so copies don't move in step.
-		originalX = Random.Range(1, 900);
+		noiseOffset = Random.Range(1, 900);
 		cRenderer = renderer;
 		cMesh = GetComponent<MeshFilter>().mesh;
 		// Flags the mesh for per-frame vertex updates.
@@ -34,15 +34,15 @@ public class WaveGenerator : MonoBehaviour
 	void GenerateWave()
 	{
 		// Noise time advances 0.8 × speed per second.
-		originalX += Time.deltaTime * 0.8f * speed;
+		noiseOffset += Time.deltaTime * 0.8f * speed;
 		Vector3[] verts = cMesh.vertices;
 		Vector3[] normals = cMesh.normals;
 		
 		for (int i=0; i<verts.Length; i++)
 		{
 			// Noise coordinates come from the original positions.
-			float myX = originalX + origVerts[i].x * scale;
-			float myY = originalX + origVerts[i].y * scale;
+			float myX = noiseOffset + origVerts[i].x * scale;
+			float myY = noiseOffset + origVerts[i].y * scale;
 
 			float noise = Mathf.PerlinNoise(myX, myY);
 			// PerlinNoise is roughly 0–1, so with heightFactor 2 a noise of 0.5 moves the vertex 1
