@@ -39,7 +39,7 @@ public class BasicView : uMonobehaviour, IView
 
 	public static T Create<T>(string prefabPath, GameObject parent) where T : BasicView {
 		var prefab = Resources.Load(prefabPath) as GameObject;
-		var go = (parent != null ? Instantiate(prefab, parent.transform) : Instantiate(prefab)) as GameObject;
+		var go = parent != null ? Instantiate(prefab, parent.transform) : Instantiate(prefab);
 		go.name = prefab.name;
 		T view = go.GetComponent<T>();
 		view.ReadyTweens();

@@ -252,7 +252,7 @@ public class GameModeManager : MonoBehaviour {
                 
 
 				// Each enemy spawns 1.5 units above its spawn point, along that point's up axis.
-				GameObject eSpawn = (GameObject)PoolMan.Spawn(wave_infos[j].enemyType.ToString(), spawn_points[i].position + spawn_points[i].up * 1.5f , GetFacingDirection(wave_infos[j].facing, spawn_points[i]));
+				GameObject eSpawn = PoolMan.Spawn(wave_infos[j].enemyType.ToString(), spawn_points[i].position + spawn_points[i].up * 1.5f , GetFacingDirection(wave_infos[j].facing, spawn_points[i]));
 				
 			}
 		}

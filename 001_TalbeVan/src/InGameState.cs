@@ -19,14 +19,6 @@ public class InGameState : BasicGameState
 
     AudioSource bgm;
 
-    static Dictionary<string, int> gm;
-
-    static Dictionary<string, int> gn;
-
-    static Dictionary<string, int> gp;
-
-    static Dictionary<string, int> gq;
-
     public override void OnStart()
     {
         view = InGameView.Create();

@@ -62,7 +62,7 @@ public class InvasionMode : GameModeManager {
 			// Enemies appear at random points on a sphere of radius 100 around the origin.
 			Vector3 whereToSpawn = Random.onUnitSphere * 100f;
 			
-			GameObject eSpawn = (GameObject)PoolMan.Spawn(wave[i].enemyType.ToString() , whereToSpawn , Quaternion.identity );
+			GameObject eSpawn = PoolMan.Spawn(wave[i].enemyType.ToString() , whereToSpawn , Quaternion.identity );
 		}
 	}
 

@@ -286,8 +286,8 @@ public class KState : BasicGameState
 		bgm = static_audiomanager.getInstance.play_bgm("Audio/Valnero Ambiance",0.5f);
 		InitializeNavigation();
 		// OnChangeShip runs before the ship stats are reset, and also while lastShipSelected is
-		// still 0. For ship 0 the reset and stat update inside it are skipped, which is why lines
-		// 268 and 269 repeat them.
+		// still 0. For ship 0 the reset and stat update inside it are skipped, which is why the two
+		// calls after it repeat them.
 		OnChangeShip(core.activeShip);
 		_kView.ResetShipsEffect(core.activeShip, pdata.shipTypes[core.activeShip].name);
 		_kView.UpdateShipStat(core.activeShip, pdata.shipTypes[core.activeShip].name);

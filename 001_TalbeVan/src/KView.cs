@@ -139,8 +139,7 @@ public class KView : BasicView
 	{
 		foreach (Text weap in weaponText) 
 		{
-			TypeWriterEffect reset = weap.GetComponent<TypeWriterEffect>();
-			reset.TypeTo(val);
+			weap.GetComponent<TypeWriterEffect>().TypeTo(val);
 		}
 	}
 
@@ -171,8 +170,7 @@ public class KView : BasicView
 		for (int count = 0; count < worldNameEffect.Length; count++) 
 		{
 			worldNameEffect[count].OnReset();
-			TypeWriterEffect scale = highscoreText[count].GetComponent<TypeWriterEffect>();
-			scale.OnReset();
+			highscoreText[count].GetComponent<TypeWriterEffect>().OnReset();
 		}
 	}
 	
@@ -189,7 +187,7 @@ public class KView : BasicView
 		{
 			ScaleEffect scale = GetChild("ShipMask/Content/" + path + "/stats/barVal_0" + (count+1)).GetComponent<ScaleEffect>();
 			// Rounds to one decimal; for example, 0.67 becomes 0.7.
-			scale.ScaleTo((float)(Mathf.Round(baseStat[count]*10))/10);
+			scale.ScaleTo(Mathf.Round(baseStat[count]*10)/10);
 			shipStatVal[count] = scale;
 		}
 	}

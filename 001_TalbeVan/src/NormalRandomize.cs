@@ -26,7 +26,7 @@ public class NormalRandomize : MonoBehaviour
 		
 		// Each group of six triangle indices shares one random push of 0.01–0.012 along the
 		// normals. A vertex used in several groups is pushed once per group.
-		for (int i=0; i + (6 - 1) < tris.Length; i+=6)
+		for (int i=0; i + 5 < tris.Length; i+=6)
 		{
 			float v = Random.Range(0.01f, 0.012f);
 			verts[tris[i]] += normals[tris[i]] * v;

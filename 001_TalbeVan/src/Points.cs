@@ -18,7 +18,7 @@ public class Points : BasicPickup
 			if(_tutorialManager != null)
 				return _tutorialManager;
 			else{
-				_tutorialManager = MonoSingleton<TutorialManager>.instance as TutorialManager;
+				_tutorialManager = MonoSingleton<TutorialManager>.instance;
 				return _tutorialManager;
 			}
 		}

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using UIEventListener = UIEventListener;
-
 /// <summary>
 /// Prefab view for the settings screen; each method binds a listener to a named child control.
 /// </summary>

@@ -86,7 +86,7 @@ namespace NorteFen
 			get
 			{
 				// For example, finishCondition 4 and progress 1 give 0.25.
-				return Mathf.Clamp(progress / (float)finishCondition,0,1);
+				return Mathf.Clamp(progress / finishCondition,0,1);
 			}
 		}
 		public bool isFinished
@@ -104,7 +104,7 @@ namespace NorteFen
 		{
 			Dictionary<string,TutorialUnit> dict = new Dictionary<string, TutorialUnit>();
 			string tutorialListingCSV = "TextAssets/TutorialListing2";
-			TextAsset file = (TextAsset)Resources.Load(tutorialListingCSV) as TextAsset;
+			TextAsset file = (TextAsset)Resources.Load(tutorialListingCSV);
 			string [] strFile;
 			string [] strLine;
 			//DONT READ THE HEADER
